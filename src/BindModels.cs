@@ -1,0 +1,27 @@
+using strange.extensions.command.impl;
+using UnityEngine;
+
+public class BindModels : EventCommand
+{
+	public override void Execute()
+    {
+        Debug.Log("[BindModels::Execute] Binding models");
+
+		injectionBinder.Bind<Configuration>().ToSingleton();
+
+        UserState userState = Singleton.Get<UserState>();
+        injectionBinder.Bind<UserState>().ToValue(userState);
+
+        UIState uIState = new UIState();
+
+        uIState.onPopupStatusChanged += () => dispatcher.Dispatch(EventId.UI_POPUP_STATUS_CHANGED);
+
+        injectionBinder.Bind<UIState>().ToValue(uIState);
+
+        injectionBinder.Bind<Purchase>().ToSingleton();
+        injectionBinder.Bind<Localization>().ToSingleton();
+		injectionBinder.Bind<HiddenObjects>().ToSingleton();
+		injectionBinder.Bind<House>().ToSingleton();
+        injectionBinder.Bind<Mission>().ToSingleton();
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class DynamicFloorPosition : MonoBehaviour
+{
+    void OnDrawGizmos()
+    {
+        Gizmos.DrawIcon(transform.position, "DynamicFloorPositionIcon.png", true);
+    }
+}

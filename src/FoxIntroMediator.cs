@@ -1,0 +1,10 @@
+using strange.extensions.mediation.impl;
+
+public class FoxIntroMediator : EventMediator
+{
+
+    public FoxIntroMediator()
+    {
+    }
+
+}

@@ -1,0 +1,61 @@
+using System.Collections;
+using System.Collections.Generic;
+using strange.extensions.mediation.impl;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public class FoxIntroView : View
+{
+    public GameObject dummyText;
+    AsyncOperation gameIntroLoading;
+    public FoxIntroView()
+    {
+
+    }
+
+    protected override void Start()
+    {
+        base.Start();
+        gameIntroLoading = SceneManager.LoadSceneAsync("04_Home", LoadSceneMode.Additive);
+        gameIntroLoading.allowSceneActivation = false;
+        dummyText.SetActive(false);
+
+
+        Handheld.PlayFullScreenMovie("logo.mp4", Color.black, FullScreenMovieControlMode.CancelOnInput);
+        LoadHome();
+
+    }
+
+    public void OnSkipClick()
+    {
+        LoadHome(); 
+    }
+
+    IEnumerator OpenHome()
+    {
+        yield return new WaitForSeconds(4f);
+        LoadHome();
+    }
+
+    private void LoadHome()
+    {
+        gameIntroLoading.allowSceneActivation = true;
+        StartCoroutine(CheckProgress());
+    }
+
+    IEnumerator CheckProgress()
+    {
+        while (gameIntroLoading.progress < .98f)
+        {
+            yield return new WaitForEndOfFrame();
+        }
+
+        var unloadOperation = SceneManager.UnloadSceneAsync("02_FoxIntro");
+        unloadOperation.completed += obj => {
+            Resources.UnloadUnusedAssets();
+        };
+
+
+
+    }
+}

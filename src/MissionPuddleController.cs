@@ -1,0 +1,50 @@
+using System.Collections;
+using DorteTro.Shared.Pool;
+using UnityEngine;
+
+[RequireComponent(typeof(BoxCollider2D))]
+public class MissionPuddleController : MonoBehaviour
+{
+    public PrefabInstancePool pool;
+    public AudioId sound = AudioId.TruckPuddleWet;
+
+    private void OnDisable()
+    {
+        StopAllCoroutines();
+    }
+
+    private void OnTriggerEnter2D(Collider2D other)
+    {
+        var character = other.GetComponent<TruckWheel>();
+        if (character != null)
+            OnCollision(character);
+    }
+
+    private void OnCollisionEnter2D(Collision2D col)
+    {
+        var character = col.gameObject.GetComponent<TruckWheel>();
+        if (character != null)
+            OnCollision(character);
+    }
+
+    private void OnCollision(TruckWheel character)
+    {
+        Debug.Log("[MissionPuddleController::OnCollision] Triggering puddle");
+        StartCoroutine(ShowSplash());
+        Singleton.Get<AudioService>().PlayEffect(sound);
+    }
+
+    private IEnumerator ShowSplash()
+    {
+        GameObject instance = pool.Get();
+        instance.transform.SetParent(transform);
+        instance.transform.localScale = Vector3.one;
+        instance.transform.localPosition = Vector3.zero;
+        instance.SetActive(true);
+
+        yield return new WaitForSeconds(1.5f);
+
+        instance.SetActive(false);
+        pool.Return(instance);
+    }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class RoomId : MonoBehaviour
+{
+	public string id;
+}

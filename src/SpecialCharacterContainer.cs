@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class SpecialCharacterContainer : MonoBehaviour
+{
+	public string id;
+}

@@ -1,0 +1,4 @@
+public class TagId
+{
+    public const string ROOM = "Room";
+}

@@ -1,0 +1,9 @@
+public class xCodeBridge
+{
+    public static void Mute ()
+    {
+        if (UnityEngine.Application.platform == UnityEngine.RuntimePlatform.IPhonePlayer)
+        {
+        }
+    }
+}
