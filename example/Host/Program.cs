@@ -1,0 +1,6 @@
+public static class HostProgram
+{
+    public static void Main()
+    {
+    }
+}
