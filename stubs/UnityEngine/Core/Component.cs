@@ -1,0 +1,77 @@
+/* Stand-in for the Unity engine (UnityEngine): Component, Behaviour and MonoBehaviour (coroutines, Invoke). */
+using System;
+using System.Collections;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public class Component : Object
+    {
+        internal GameObject owner;
+        internal bool awoken, enabledCalled, started;
+
+        public Component() { owner = Engine.constructingOwner; }
+
+        public GameObject gameObject => owner;
+        public Transform transform => owner?.transform;
+        public override string name { get => owner?.name; set { if (owner != null) owner.name = value; } }
+        public string tag { get => owner.tag; set => owner.tag = value; }
+        public bool CompareTag(string t) => owner.CompareTag(t);
+        internal virtual bool IsEnabled => true;
+
+        public T GetComponent<T>() => owner.GetComponent<T>();
+        public Component GetComponent(Type type) => owner.GetComponent(type);
+        public T[] GetComponents<T>() => owner.GetComponents<T>();
+        public T GetComponentInChildren<T>(bool includeInactive = false) => owner.GetComponentInChildren<T>(includeInactive);
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => owner.GetComponentsInChildren<T>(includeInactive);
+        public T GetComponentInParent<T>() => owner.GetComponentInParent<T>();
+    }
+
+    public class Behaviour : Component
+    {
+        bool isEnabled = true;
+        internal override bool IsEnabled => isEnabled;
+        internal void SetEnabledSilently(bool value) => isEnabled = value;
+
+        /// <summary>Switching it on an active object calls OnEnable/OnDisable.</summary>
+        public bool enabled
+        {
+            get => isEnabled;
+            set
+            {
+                if (isEnabled == value) return;
+                isEnabled = value;
+                if (!destroyed && owner != null && owner.activeInHierarchy) Engine.Activate(this);
+            }
+        }
+        public bool isActiveAndEnabled => isEnabled && !destroyed && owner != null && owner.activeInHierarchy;
+    }
+
+    public class MonoBehaviour : Behaviour
+    {
+        /// <summary>Runs the routine to its first yield at once; it stops when the object is deactivated or destroyed.</summary>
+        public Coroutine StartCoroutine(IEnumerator routine) => Coroutines.Start(this, routine, null);
+        public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
+        public Coroutine StartCoroutine(string methodName, object value)
+        {
+            var m = Messages.Find(GetType(), methodName, value == null ? 0 : 1);
+            if (m == null) { Debug.LogError($"Coroutine '{methodName}' couldn't be started!"); return null; }
+            var routine = m.Invoke(this, value == null ? null : new[] { value }) as IEnumerator;
+            return routine == null ? null : Coroutines.Start(this, routine, methodName);
+        }
+        public void StopCoroutine(Coroutine routine) => Coroutines.Stop(this, c => c == routine);
+        public void StopCoroutine(IEnumerator routine) => Coroutines.Stop(this, c => c.root == routine);
+        /// <summary>Stops only the coroutines started by that name.</summary>
+        public void StopCoroutine(string methodName) => Coroutines.Stop(this, c => c.startedByName == methodName);
+        public void StopAllCoroutines() => Coroutines.Stop(this, c => true);
+
+        public void Invoke(string methodName, float time) => Invokes.Add(this, methodName, time, -1);
+        public void InvokeRepeating(string methodName, float time, float repeatRate) => Invokes.Add(this, methodName, time, repeatRate);
+        public void CancelInvoke() => Invokes.Cancel(this, null);
+        public void CancelInvoke(string methodName) => Invokes.Cancel(this, methodName);
+        public bool IsInvoking() => Invokes.list.Any(i => i.target == this);
+        public bool IsInvoking(string methodName) => Invokes.list.Any(i => i.target == this && i.method == methodName);
+
+        public static void print(object message) => Debug.Log(message);
+    }
+}

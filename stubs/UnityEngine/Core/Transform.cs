@@ -1,0 +1,122 @@
+/* Stand-in for the Unity engine (UnityEngine): Transform hierarchy with local/world position, rotation and scale. */
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public enum Space { World, Self }
+
+    public class Transform : Component, IEnumerable
+    {
+        internal readonly List<Transform> children = new List<Transform>();
+        Transform parentTransform;
+
+        internal Transform() { }
+        internal void Attach(Transform newParent) => parentTransform = newParent;
+
+        public Vector3 localPosition { get; set; }
+        public Quaternion localRotation { get; set; } = Quaternion.identity;
+        public Vector3 localScale { get; set; } = Vector3.one;
+
+        public Transform parent { get => parentTransform; set => SetParent(value, true); }
+        public Transform root => parentTransform == null ? this : parentTransform.root;
+        public int childCount => children.Count;
+        public Transform GetChild(int index) => children[index];
+        public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
+
+        public void SetParent(Transform newParent) => SetParent(newParent, true);
+        public void SetParent(Transform newParent, bool worldPositionStays)
+        {
+            if (newParent == parentTransform) return;
+            for (var t = newParent; t != null; t = t.parentTransform)
+                if (t == this) { Debug.LogError("Cannot make a transform a child of itself."); return; }
+            Vector3 pos = position, scale = lossyScale;
+            Quaternion rot = rotation;
+            bool wasActive = gameObject.activeInHierarchy;
+            var sceneBefore = root.gameObject.sceneData;
+            parentTransform?.children.Remove(this);
+            parentTransform = newParent;
+            newParent?.children.Add(this);
+            if (newParent == null) gameObject.sceneData = sceneBefore;
+            if (worldPositionStays)
+            {
+                position = pos;
+                rotation = rot;
+                Vector3 ps = newParent == null ? Vector3.one : newParent.lossyScale;
+                localScale = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
+            }
+            if (wasActive != gameObject.activeInHierarchy) Engine.ActiveChanged(gameObject, !wasActive);
+        }
+
+        public Vector3 position
+        {
+            get => parentTransform == null ? localPosition : parentTransform.TransformPoint(localPosition);
+            set => localPosition = parentTransform == null ? value : parentTransform.InverseTransformPoint(value);
+        }
+        public Quaternion rotation
+        {
+            get => parentTransform == null ? localRotation : parentTransform.rotation * localRotation;
+            set => localRotation = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value;
+        }
+        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
+        public Vector3 localEulerAngles { get => localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
+        public Vector3 lossyScale => parentTransform == null ? localScale : Vector3.Scale(parentTransform.lossyScale, localScale);
+        public Vector3 right => rotation * Vector3.right;
+        public Vector3 up => rotation * Vector3.up;
+        public Vector3 forward => rotation * Vector3.forward;
+
+        public Vector3 TransformPoint(Vector3 p)
+        {
+            Vector3 q = localPosition + localRotation * Vector3.Scale(localScale, p);
+            return parentTransform == null ? q : parentTransform.TransformPoint(q);
+        }
+        public Vector3 InverseTransformPoint(Vector3 p)
+        {
+            Vector3 q = parentTransform == null ? p : parentTransform.InverseTransformPoint(p);
+            q = Quaternion.Inverse(localRotation) * (q - localPosition);
+            return new Vector3(Div(q.x, localScale.x), Div(q.y, localScale.y), Div(q.z, localScale.z));
+        }
+        public Vector3 TransformDirection(Vector3 d) => rotation * d;
+        public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
+        static float Div(float a, float b) => b == 0 ? 0 : a / b;
+
+        public void Translate(Vector3 translation, Space relativeTo = Space.Self) =>
+            position += relativeTo == Space.Self ? TransformDirection(translation) : translation;
+        public void Rotate(Vector3 eulers, Space relativeTo = Space.Self) => Rotate(Quaternion.Euler(eulers), relativeTo);
+        public void Rotate(float x, float y, float z, Space relativeTo = Space.Self) => Rotate(new Vector3(x, y, z), relativeTo);
+        public void Rotate(Vector3 axis, float angle, Space relativeTo = Space.Self) => Rotate(Quaternion.AngleAxis(angle, axis), relativeTo);
+        void Rotate(Quaternion q, Space relativeTo)
+        {
+            if (relativeTo == Space.Self) localRotation = localRotation * q;
+            else rotation = q * rotation;
+        }
+
+        /// <summary>Finds a child by name, or by a path of names separated by '/'.</summary>
+        public Transform Find(string path)
+        {
+            Transform t = this;
+            foreach (var part in path.Split('/'))
+            {
+                t = t.children.Find(c => c.gameObject.name == part);
+                if (t == null) return null;
+            }
+            return t;
+        }
+        public bool IsChildOf(Transform p)
+        {
+            for (var t = this; t != null; t = t.parentTransform) if (t == p) return true;
+            return false;
+        }
+        public int GetSiblingIndex() => parentTransform == null ? 0 : parentTransform.children.IndexOf(this);
+        public void SetSiblingIndex(int index)
+        {
+            if (parentTransform == null) return;
+            var list = parentTransform.children;
+            list.Remove(this);
+            list.Insert(Math.Clamp(index, 0, list.Count), this);
+        }
+        public void SetAsFirstSibling() => SetSiblingIndex(0);
+        public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
+    }
+}
