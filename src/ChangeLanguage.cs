@@ -1,4 +1,3 @@
-using Fox.LitNarrative.Localization;
 using DorteTro;
 using LitJson;
 using System;
@@ -22,7 +21,7 @@ public class ChangeLanguage : EventCommand {
 
 		userState.language = language;
 
-		if (userState.uniform == Uniform.None) {
+		if (userState.uniform == CharacterUniformId.None) {
 			localization.uniformId = userState.uniform = SpineSkinLocalizationUtils.LanguageToUniform (userState.language);
 		}
 			

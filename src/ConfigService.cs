@@ -6,9 +6,8 @@
  * default.
  */
 using System.Collections.Generic;
-using Configuration.Mission;
-using Configuration.Purchase;
-using HiddenObjects;
+using static Configuration.Mission;
+using static Configuration.Purchase;
 using LitJson;
 using UnityEngine;
 using Item = HiddenObjects.Item;

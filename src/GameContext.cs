@@ -1,4 +1,3 @@
-using Fox.LitNarrative.Localization;
 using DorteTro.Shared.Extensions;
 using strange.extensions.context.api;
 using strange.extensions.context.impl;

@@ -1,4 +1,3 @@
-using PribeVo;
 using DG.Tweening;
 using UnityEngine;
 

@@ -1,4 +1,3 @@
-using PribeVo;
 using UnityEngine;
 using Random = UnityEngine.Random;
 

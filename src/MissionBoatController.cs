@@ -122,7 +122,7 @@ public class MissionBoatController : MonoBehaviour
 
 	private AudioId GetAlarmAudioId()
 	{
-		return AudioIdHelper.UseEuropeanSound(Language.Instance().currentLanguage) ? AudioId.AlarmLoopEurope : AudioId.AlarmLoopUs;
+		return AudioIdHelper.UseEuropeanSound(Language.Instance().currentLanguage) ? AudioId.BoatAlarmEU : AudioId.BoatAlarmUS;
 	}
 	
 	private void SetMotorSpeed(float speedValue)

@@ -167,7 +167,7 @@ public class MissionHeliController : UnityEngine.MonoBehaviour
 
     private AudioId GetAlarmAudioId()
     {
-        return (!AudioIdHelper.UseEuropeanSound(Language.Instance().currentLanguage)) ? AudioId.Alarm2_USA : AudioId.Alarm2_EU;
+        return (!AudioIdHelper.UseEuropeanSound(Language.Instance().currentLanguage)) ? AudioId.HelicopterAlarm : AudioId.HelicopterAlarmEU;
     }
 
     private void TweenRotation(float targetRotation, float duration = 2f)

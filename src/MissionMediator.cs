@@ -1,5 +1,4 @@
 using DorteTro.Shared.Extensions;
-using DorteTro.Shared.Model;
 using strange.extensions.mediation.impl;
 using System;
 using System.Collections.Generic;
@@ -102,7 +101,7 @@ public class MissionMediator : EventMediator
             }
             list = locations;
         }
-        list.Shuffle<MissionLocationData>();
+        list.Shuffle();
         if (list.Count == 0)
         {
             UnityEngine.Debug.LogError("[MissionMediator::SelectLocation] Failed to select location. Available locations count is zero.");

@@ -33,7 +33,7 @@ public class ParentAreaView : UIScreenView
 	{
 		if (initializeLocalizations)
 		{
-			LanguageHelper.SetUpLocalization(null);
+			DorteTro.LanguageHelper.SetUpLocalization(null);
 		}
 
 		appIcons = GetComponentsInChildren<AppIconView>(true);

@@ -1,7 +1,6 @@
 using System.Collections;
 using Spine;
 using UnityEngine;
-using PribeVo;
 using Spine.Unity;
 using Animation = Spine.Animation;
 

@@ -1,4 +1,3 @@
-using PribeVo;
 using Spine.Unity;
 using UnityEngine;
 

@@ -113,8 +113,8 @@ public class TruckController : MonoBehaviour
     private AudioId GetAlarmAudioId()
     {
         return AudioIdHelper.UseEuropeanSound(Language.Instance().currentLanguage)
-            ? AudioId.TruckAlarmDorteTroEu
-            : AudioId.TruckAlarmDorteTro;
+            ? AudioId.TruckAlarmEU
+            : AudioId.TruckAlarm;
     }
 
     private void SetMotorSpeed(float speedValue)

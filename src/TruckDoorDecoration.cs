@@ -1,5 +1,4 @@
 using System.Collections;
-using PribeVo;
 using Spine.Unity;
 using UnityEngine;
 
@@ -53,7 +52,7 @@ public class TruckDoorDecoration : MonoBehaviour
         string animationId = _state != State.Opening ? "roll-down" : "roll-up";
         spine.state.SetAnimation(0, animationId, false);
         
-        Singleton.Get<AudioService>().PlayEffect(_state != State.Opening ?  AudioId.TruckAutomaticDoorClose : AudioId.TruckAutomaticDoor);
+        Singleton.Get<AudioService>().PlayEffect(_state != State.Opening ?  AudioId.TruckDoorClose : AudioId.TruckDoorOpen);
         
         yield return new WaitForSeconds(0.5f);
 

@@ -3,7 +3,7 @@ using System;
 using System.Linq;
 using System.Collections.Generic;
 using strange.extensions.dispatcher.eventdispatcher.api;
-using HiddenObjects;
+using static HiddenObjects;
 
 public class TutorialHiddenObjectMediator : HiddenObjectMediator
 {

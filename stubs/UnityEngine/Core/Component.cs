@@ -51,13 +51,11 @@ namespace UnityEngine
     {
         /// <summary>Runs the routine to its first yield at once; it stops when the object is deactivated or destroyed.</summary>
         public Coroutine StartCoroutine(IEnumerator routine) => Coroutines.Start(this, routine, null);
-        public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
-        public Coroutine StartCoroutine(string methodName, object value)
+        public Coroutine StartCoroutine(string methodName)
         {
-            var m = Messages.Find(GetType(), methodName, value == null ? 0 : 1);
+            var m = Messages.Find(GetType(), methodName, 0);
             if (m == null) { Debug.LogError($"Coroutine '{methodName}' couldn't be started!"); return null; }
-            var routine = m.Invoke(this, value == null ? null : new[] { value }) as IEnumerator;
-            return routine == null ? null : Coroutines.Start(this, routine, methodName);
+            return m.Invoke(this, null) is IEnumerator routine ? Coroutines.Start(this, routine, methodName) : null;
         }
         public void StopCoroutine(Coroutine routine) => Coroutines.Stop(this, c => c == routine);
         public void StopCoroutine(IEnumerator routine) => Coroutines.Stop(this, c => c.root == routine);
@@ -71,7 +69,5 @@ namespace UnityEngine
         public void CancelInvoke(string methodName) => Invokes.Cancel(this, methodName);
         public bool IsInvoking() => Invokes.list.Any(i => i.target == this);
         public bool IsInvoking(string methodName) => Invokes.list.Any(i => i.target == this && i.method == methodName);
-
-        public static void print(object message) => Debug.Log(message);
     }
 }

@@ -43,7 +43,6 @@ namespace UnityEngine
         public bool isDone { get; internal set; }
         public float progress { get; internal set; }
         public bool allowSceneActivation { get; set; } = true;
-        public int priority { get; set; }
         /// <summary>Raised when the operation finishes; a handler added afterwards is called at once.</summary>
         public event Action<AsyncOperation> completed
         {

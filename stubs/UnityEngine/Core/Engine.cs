@@ -88,22 +88,6 @@ namespace UnityEngine
                 if (child.gameObject.activeSelf && !child.gameObject.destroyed) ActiveChanged(child.gameObject, activating);
         }
 
-        internal static Component ReplaceTransform(GameObject go, Type type)
-        {
-            if (type.IsInstanceOfType(go.transform)) return go.transform;
-            var old = go.transform;
-            var t = (Transform)Create(type, go);
-            t.localPosition = old.localPosition; t.localRotation = old.localRotation; t.localScale = old.localScale;
-            old.parent?.children.Insert(old.GetSiblingIndex(), t);
-            t.Attach(old.parent);
-            old.parent?.children.Remove(old);
-            foreach (var child in old.children.ToArray()) { child.Attach(t); t.children.Add(child); }
-            go.components[0] = t;
-            go.transform = t;
-            old.destroyed = true;
-            return t;
-        }
-
         internal static void DestroyNow(Object o)
         {
             if (Object.IsNull(o) || o.destroying) return;
@@ -222,7 +206,7 @@ namespace UnityEngine
 
         static GameObject CloneTree(GameObject source, Dictionary<Object, Object> map, List<(Component, Component)> pairs)
         {
-            var go = new GameObject(source.name, true) { tag = source.tag, layer = source.layer };
+            var go = new GameObject(source.name) { tag = source.tag, layer = source.layer };
             go.SetActiveSilently(source.activeSelf);
             map[source] = go;
             map[source.transform] = go.transform;

@@ -14,18 +14,17 @@ namespace UnityEngine
         internal bool isAsset;
 
         public GameObject() : this("New Game Object") { }
-        public GameObject(string name) : this(name, true) { }
-        public GameObject(string name, params Type[] components) : this(name, true)
-        {
-            foreach (var t in components) AddComponent(t);
-        }
-        internal GameObject(string name, bool register)
+        public GameObject(string name)
         {
             this.name = name;
             transform = (Transform)Engine.Create(typeof(Transform), this);
             components.Add(transform);
             sceneData = SceneData.Active;
             Engine.gameObjects.Add(this);
+        }
+        public GameObject(string name, params Type[] components) : this(name)
+        {
+            foreach (var t in components) AddComponent(t);
         }
 
         public Transform transform { get; internal set; }
@@ -52,7 +51,7 @@ namespace UnityEngine
             foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
                 foreach (var t in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
                     if (t != null && GetComponent(t) == null && !t.IsAbstract) AddComponent(t);
-            if (typeof(Transform).IsAssignableFrom(type)) return Engine.ReplaceTransform(this, type);
+            if (type == typeof(Transform)) return transform;
             var c = Engine.Create(type, this);
             components.Add(c);
             Engine.Register(c);
@@ -63,7 +62,6 @@ namespace UnityEngine
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
         public Component GetComponent(Type type) => components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c));
         public T[] GetComponents<T>() => components.Where(c => !c.destroyed && c is T).Cast<T>().ToArray();
-        public Component[] GetComponents(Type type) => components.Where(c => !c.destroyed && type.IsInstanceOfType(c)).ToArray();
         public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
@@ -105,6 +103,5 @@ namespace UnityEngine
         public static GameObject[] FindGameObjectsWithTag(string tag) =>
             Engine.gameObjects.Where(g => !g.destroyed && g.activeInHierarchy && g.tag == tag).ToArray();
         public static GameObject FindWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
-        public static GameObject FindGameObjectWithTag(string tag) => FindWithTag(tag);
     }
 }

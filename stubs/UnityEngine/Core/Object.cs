@@ -51,18 +51,17 @@ namespace UnityEngine
             go.sceneData = SceneManagement.SceneData.DontDestroy;
         }
 
-        public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
-        public static T[] FindObjectsOfType<T>() where T : Object => FindObjectsOfType(typeof(T)).Cast<T>().ToArray();
-        public static Object FindObjectOfType(Type type) => Find(type).FirstOrDefault();
-        public static Object[] FindObjectsOfType(Type type) => Find(type).ToArray();
-        static IEnumerable<Object> Find(Type type)
+        /// <summary>Objects and components of active objects.</summary>
+        public static T FindObjectOfType<T>() where T : Object => Find<T>().FirstOrDefault();
+        public static T[] FindObjectsOfType<T>() where T : Object => Find<T>().ToArray();
+        static IEnumerable<T> Find<T>() where T : Object
         {
             foreach (var go in Engine.gameObjects.ToArray())
             {
                 if (go.destroyed || !go.activeInHierarchy) continue;
-                if (type.IsInstanceOfType(go)) yield return go;
+                if (go is T g) yield return g;
                 foreach (var c in go.components.ToArray())
-                    if (!c.destroyed && type.IsInstanceOfType(c)) yield return c;
+                    if (!c.destroyed && c is T t) yield return t;
             }
         }
     }

@@ -10,8 +10,6 @@ namespace UnityEngine.SceneManagement
 
     internal sealed class SceneData
     {
-        static int nextHandle;
-        internal readonly int handle = ++nextHandle;
         internal readonly string name;
         internal bool loaded = true;
         internal SceneData(string name) { this.name = name; }
@@ -28,8 +26,6 @@ namespace UnityEngine.SceneManagement
         internal Scene(SceneData data) { this.data = data; }
         public string name => data?.name;
         public bool isLoaded => data != null && data.loaded;
-        public int handle => data?.handle ?? 0;
-        public int rootCount => GetRootGameObjects().Length;
         public bool IsValid() => data != null;
         public GameObject[] GetRootGameObjects()
         {
@@ -39,7 +35,7 @@ namespace UnityEngine.SceneManagement
         public static bool operator ==(Scene a, Scene b) => a.data == b.data;
         public static bool operator !=(Scene a, Scene b) => a.data != b.data;
         public override bool Equals(object o) => o is Scene s && s.data == data;
-        public override int GetHashCode() => handle;
+        public override int GetHashCode() => data?.GetHashCode() ?? 0;
     }
 
     public static class SceneManager
@@ -112,6 +108,7 @@ namespace UnityEngine.SceneManagement
         {
             if (mode == LoadSceneMode.Single)
                 foreach (var s in scenes.ToList()) Unload(s);
+            Debug.Log("[SceneManager] Loaded scene " + name + " (" + mode + ")");
             var scene = new SceneData(name);
             scenes.Add(scene);
             if (mode == LoadSceneMode.Single) active = scene;

@@ -9,25 +9,19 @@ namespace UnityEngine
         public static float deltaTime { get; internal set; }
         public static float unscaledDeltaTime { get; internal set; }
         public static float time => (float)now;
-        public static float unscaledTime => (float)unscaledNow;
         public static int frameCount { get; internal set; }
         public static float timeScale { get; set; } = 1f;
-        public static float realtimeSinceStartup => (float)unscaledNow;
     }
 
     public static class Debug
     {
         public static void Log(object message) => Write("", message);
-        public static void Log(object message, Object context) => Write("", message);
         public static void LogFormat(string format, params object[] args) => Write("", string.Format(format, args));
         public static void LogWarning(object message) => Write("Warning: ", message);
-        public static void LogWarning(object message, Object context) => Write("Warning: ", message);
         public static void LogWarningFormat(string format, params object[] args) => Write("Warning: ", string.Format(format, args));
         public static void LogError(object message) => Write("Error: ", message);
-        public static void LogError(object message, Object context) => Write("Error: ", message);
         public static void LogErrorFormat(string format, params object[] args) => Write("Error: ", string.Format(format, args));
         public static void LogException(Exception e) => Write("Exception: ", e);
-        public static void Assert(bool condition, object message = null) { if (!condition) Write("Assertion failed: ", message); }
         static void Write(string prefix, object message) => Console.Out.WriteLine(prefix + (message == null ? "Null" : message.ToString()));
     }
 

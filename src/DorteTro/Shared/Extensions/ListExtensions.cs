@@ -61,6 +61,13 @@ namespace DorteTro.Shared.Extensions
             }
         }
 
+        // Shuffles a list in place; as the closest match for a List<T> it wins over
+        // System.Linq's Shuffle<T>, which returns a shuffled copy.
+        public static void Shuffle<T>(this List<T> list)
+        {
+            Shuffle((IList)list);
+        }
+
         public static string ToFormattedString(this IList list)
         {
             string separator = string.Empty;

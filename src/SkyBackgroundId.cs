@@ -1,0 +1,9 @@
+/// <summary>
+/// Names the house's sky backgrounds.
+/// </summary>
+public enum SkyBackgroundId
+{
+	Blue,
+	Yellow,
+	Pink
+}
