@@ -105,7 +105,7 @@ public class FireMissionCharacterController : MonoBehaviour {
 
     for (int i = 0; i < _staff.Count; i++) {
       FireMissionStaffController staff = _staff[i];
-      float fraction = randomNumbers[i] / (_staff.Count - 1f);
+      float fraction = _staff.Count > 1 ? randomNumbers[i] / (_staff.Count - 1f) : 0.5f;
       Vector3 endPosition = Vector3.Lerp(boundLeft.transform.position, boundRight.transform.position, fraction);
 
       staff.LeaveHouseAndCelebrate(doorPosition, endPosition);

@@ -132,7 +132,7 @@ public class MissionMediator : EventMediator
     private void SetUpCharacters()
     {
         List<CharacterSkinData> list = new List<CharacterSkinData>();
-        foreach (RoomData current in this.configurationService.GetRooms().Values)
+        foreach (RoomData current in this.configuration.hiddenObject.rooms.Values)
         {
             if (current.unlocked)
             {
@@ -141,7 +141,8 @@ public class MissionMediator : EventMediator
                     list.Add(new CharacterSkinData
                     {
                         character = current.characterSkin,
-                        uniform = this.localization.uniformId
+                        uniform = this.localization.uniformId,
+                        region = this.localization.regionId
                     });
                 }
             }
