@@ -42,6 +42,7 @@ public class InitializeNewItemSet : EventCommand
             int index = prefixSumArray.FindIndex(obj => obj > randomNumber);
             hiddenObjects.currentItems.Add(availableItems[index]);
             probabilityMax -= probabilityArray[index];
+            for (int j = index + 1; j < prefixSumArray.Count; j++) prefixSumArray[j] -= probabilityArray[index];
             availableItems.RemoveAt(index);
             prefixSumArray.RemoveAt(index);
             probabilityArray.RemoveAt(index);
