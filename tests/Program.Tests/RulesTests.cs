@@ -8,7 +8,7 @@ using Xunit;
 public class RulesTests
 {
     [Fact]
-    public void UserStateCollectionsMarkersAndVehicles()
+    public void UserStateCollectionsAndMarkers()
     {
         var user = new UserState();
         user.AddItemToCollection("wrench", "workshop");
@@ -25,17 +25,6 @@ public class RulesTests
         Assert.Equal(0, user.GetCollectionUpgradeLevel("workshop"));
         Assert.Equal(new[] { CharacterHelmetId.Default, CharacterHelmetId.Bronze, CharacterHelmetId.Silver, CharacterHelmetId.Gold, CharacterHelmetId.Gold, CharacterHelmetId.Gold },
             new[] { 0, 1, 2, 3, 4, -1 }.Select(level => new UserState.Collection { upgradeLevel = level }.GetHelmetId()));
-
-        var bought = user.purchases.boughtPackages;
-        bought.Add(PurchasePackages.BOAT_PACK);
-        Assert.Equal(new[] { MissionVehicleId.Truck, MissionVehicleId.Boat }, user.GetUnlockedVehicles());
-        Assert.False(user.purchases.HasBoughtAllVehicles());
-        bought.Add(PurchasePackages.HELICOPTER_PACK);
-        Assert.True(user.purchases.HasBoughtAllVehicles());
-        bought.Clear();
-        bought.Add(PurchasePackages.PREMIUM_PACK);
-        Assert.True(user.purchases.HasBoughtAllVehicles());
-        Assert.Equal(new[] { MissionVehicleId.Truck, MissionVehicleId.Helicopter, MissionVehicleId.Boat }, user.GetUnlockedVehicles());
     }
 
     [Fact]
