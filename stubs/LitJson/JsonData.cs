@@ -46,17 +46,9 @@ namespace LitJson
         /// <summary>What JsonMapper writes for this value: the list, the member map or the scalar.</summary>
         internal object Raw => (object)list ?? (object)map ?? value;
 
-        public bool IsArray => list != null;
-        public bool IsObject => map != null;
-
         OrderedDictionary Map => map ?? throw new InvalidOperationException("JsonData is not an object");
 
         public int Count => list?.Count ?? Map.Count;
-
-        public ICollection<string> Keys
-        {
-            get { var keys = new List<string>(); foreach (string k in Map.Keys) keys.Add(k); return keys; }
-        }
 
         public JsonData this[string key] =>
             Map.Contains(key) ? (JsonData)map[key] : throw new KeyNotFoundException("JsonData has no member " + key);
@@ -84,13 +76,6 @@ namespace LitJson
             int i => i,
             long l => checked((int)l),
             _ => throw Cast(d, "int")
-        };
-
-        public static explicit operator long(JsonData d) => d?.value switch
-        {
-            int i => i,
-            long l => l,
-            _ => throw Cast(d, "long")
         };
 
         public static explicit operator double(JsonData d) => d?.value switch

@@ -57,21 +57,18 @@ namespace UnityEngine.Purchasing
 
         public static ConfigurationBuilder Instance(IPurchasingModule first, params IPurchasingModule[] rest) => new ConfigurationBuilder();
 
-        public ConfigurationBuilder AddProduct(string id, ProductType type) => AddProduct(id, type, null);
-
         public ConfigurationBuilder AddProduct(string id, ProductType type, IDs storeIDs)
         {
-            definitions.Add(new ProductDefinition(id, storeIDs?.For(Application.platform == RuntimePlatform.IPhonePlayer ? AppleAppStore.Name : GooglePlay.Name) ?? id, type));
+            definitions.Add(new ProductDefinition(id, storeIDs?.For(Application.platform == RuntimePlatform.IPhonePlayer ? AppleAppStore.Name : GooglePlay.Name) ?? id));
             return this;
         }
     }
 
     public class ProductDefinition
     {
-        public ProductDefinition(string id, string storeSpecificId, ProductType type) { this.id = id; this.storeSpecificId = storeSpecificId; this.type = type; }
+        public ProductDefinition(string id, string storeSpecificId) { this.id = id; this.storeSpecificId = storeSpecificId; }
         public string id { get; }
         public string storeSpecificId { get; }
-        public ProductType type { get; }
     }
 
     public class ProductMetadata
@@ -96,7 +93,6 @@ namespace UnityEngine.Purchasing
         internal ProductCollection(Product[] all) { this.all = all; }
         public Product[] all { get; }
         public Product WithID(string id) => all.FirstOrDefault(p => p.definition.id == id);
-        public Product WithStoreSpecificID(string id) => all.FirstOrDefault(p => p.definition.storeSpecificId == id);
     }
 
     public class PurchaseEventArgs
@@ -184,7 +180,7 @@ namespace UnityEngine.Purchasing
         public void RestoreTransactions(Action<bool> callback)
         {
             Debug.Log("[UnityPurchasing] RestoreTransactions");
-            StoreHost.Later(() => callback(false));
+            StoreHost.Later(() => callback(true));   // the restore finishes, with nothing restored
         }
     }
 }

@@ -24,11 +24,7 @@ namespace Spine
         public EventData Data { get; }
     }
 
-    public class Attachment
-    {
-        public Attachment(string name) { Name = name; }
-        public string Name { get; }
-    }
+    public class Attachment { }
 
     public class Skin
     {
@@ -79,35 +75,28 @@ namespace Spine
         public void SetSkin(string skinName) => SetSkin(Data.FindSkin(skinName));
         public void SetSkin(Skin newSkin) { Skin = newSkin; }
         public void SetToSetupPose() { }
-        public void SetSlotsToSetupPose() { }
     }
 
     public class TrackEntry
     {
-        internal TrackEntry(int trackIndex, Animation animation, bool loop, float delay)
+        internal TrackEntry(Animation animation, bool loop, float delay)
         {
-            TrackIndex = trackIndex; Animation = animation; Loop = loop; Delay = delay;
+            Animation = animation; Loop = loop; Delay = delay;
             nextComplete = animation.Duration;
         }
 
-        public int TrackIndex { get; }
         public Animation Animation { get; }
         public bool Loop { get; set; }
         /// Seconds after the previous entry's start at which this queued entry starts.
         public float Delay { get; set; }
         public float TrackTime { get; set; }
-        public float TimeScale { get; set; } = 1f;
-        public event AnimationState.TrackEntryDelegate Start, End, Complete;
-        public event AnimationState.TrackEntryEventDelegate Event;
+        public event AnimationState.TrackEntryDelegate Complete;
 
         internal TrackEntry next;
         internal float nextComplete;
         internal bool completed;
 
-        internal void OnStart() => Start?.Invoke(this);
-        internal void OnEnd() => End?.Invoke(this);
         internal void OnComplete() => Complete?.Invoke(this);
-        internal void OnEvent(Event e) => Event?.Invoke(this, e);
     }
 
     public class AnimationState
@@ -120,19 +109,17 @@ namespace Spine
 
         public AnimationState(SkeletonData data) { _data = data; }
 
-        public float TimeScale { get; set; } = 1f;
-        public event TrackEntryDelegate Start, End, Complete;
+        public event TrackEntryDelegate Complete;
         public event TrackEntryEventDelegate Event;
 
         public TrackEntry GetCurrent(int trackIndex) => trackIndex < _tracks.Count ? _tracks[trackIndex] : null;
 
         public TrackEntry SetAnimation(int trackIndex, string animationName, bool loop)
         {
-            var entry = new TrackEntry(trackIndex, _data.FindAnimation(animationName), loop, 0f);
+            var entry = new TrackEntry(_data.FindAnimation(animationName), loop, 0f);
             ClearTrack(trackIndex);
             while (_tracks.Count <= trackIndex) _tracks.Add(null);
             _tracks[trackIndex] = entry;
-            RaiseStart(entry);
             return entry;
         }
 
@@ -147,7 +134,7 @@ namespace Spine
                 return first;
             }
             while (last.next != null) last = last.next;
-            var entry = new TrackEntry(trackIndex, _data.FindAnimation(animationName), loop,
+            var entry = new TrackEntry(_data.FindAnimation(animationName), loop,
                 delay > 0 ? delay : last.Animation.Duration + delay);
             last.next = entry;
             return entry;
@@ -164,7 +151,6 @@ namespace Spine
             if (entry == null) return;
             _tracks[trackIndex] = null;
             entry.next = null;
-            RaiseEnd(entry);
         }
 
         /// Poses the skeleton: nothing to pose without assets.
@@ -177,7 +163,7 @@ namespace Spine
             {
                 var entry = _tracks[i];
                 if (entry == null) continue;
-                entry.TrackTime += delta * TimeScale * entry.TimeScale;
+                entry.TrackTime += delta;
                 while (Step(i)) { }
             }
         }
@@ -201,23 +187,13 @@ namespace Spine
                 next.TrackTime = entry.TrackTime - next.Delay;
                 entry.next = null;
                 _tracks[i] = next;
-                RaiseEnd(entry);
-                RaiseStart(next);
                 return true;
             }
             return false;
         }
 
-        /// Stand-in only (hosts and tests): raises a Spine event keyed by name on the track's current entry and on this state.
-        public void RaiseEvent(string eventName, int trackIndex = 0)
-        {
-            var e = new Event(new EventData(eventName));
-            var entry = GetCurrent(trackIndex);
-            entry?.OnEvent(e);
-            Event?.Invoke(entry, e);
-        }
-
-        private void RaiseStart(TrackEntry entry) { entry.OnStart(); Start?.Invoke(entry); }
-        private void RaiseEnd(TrackEntry entry) { entry.OnEnd(); End?.Invoke(entry); }
+        /// Stand-in only (hosts and tests): raises a Spine event keyed by name on this state, for the track's current entry.
+        public void RaiseEvent(string eventName, int trackIndex = 0) =>
+            Event?.Invoke(GetCurrent(trackIndex), new Event(new EventData(eventName)));
     }
 }

@@ -39,7 +39,6 @@ namespace Spine.Unity
 
     public class SkeletonAnimation : SkeletonRenderer
     {
-        public float timeScale = 1f;
         private AnimationState _state;
 
         public AnimationState state { get { if (_state == null) Initialize(false); return _state; } }
@@ -54,15 +53,13 @@ namespace Spine.Unity
 
         private void Update()
         {
-            _state?.Update(Time.deltaTime * timeScale);
+            _state?.Update(Time.deltaTime);
         }
     }
 
     /// UI variant; a plain behaviour here (nothing is drawn).
     public class SkeletonGraphic : MonoBehaviour
     {
-        public SkeletonDataAsset skeletonDataAsset;
-        public float timeScale = 1f;
         private SkeletonData _data;
         private Skeleton _skeleton;
         private AnimationState _state;
@@ -73,14 +70,14 @@ namespace Spine.Unity
         public void Initialize(bool overwrite)
         {
             if (_skeleton != null && !overwrite) return;
-            _data = skeletonDataAsset != null ? skeletonDataAsset.GetSkeletonData(true) : _data ?? new SkeletonData();
+            _data = _data ?? new SkeletonData();
             _skeleton = new Skeleton(_data);
             _state = new AnimationState(_data);
         }
 
         private void Update()
         {
-            _state?.Update(Time.deltaTime * timeScale);
+            _state?.Update(Time.deltaTime);
         }
     }
 }

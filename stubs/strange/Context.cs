@@ -40,7 +40,6 @@ namespace strange.extensions.context.impl
         public IEventDispatcher dispatcher { get; }
         public IInjectionBinder injectionBinder { get; }
         public ICommandBinder commandBinder { get; }
-        public IMediationBinder mediationBinder => mediation;
 
         public MVCSContext(MonoBehaviour view) : this(view, ContextStartupFlags.AUTOMATIC) { }
 

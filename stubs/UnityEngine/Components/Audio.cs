@@ -12,7 +12,6 @@ namespace UnityEngine
         bool _playing;
         float _startTime;
         public AudioClip clip { get; set; }
-        public float volume { get; set; } = 1f;
         public bool loop { get; set; }
         public bool isPlaying => _playing && clip != null && (loop || Time.time - _startTime < clip.length);
         public void Play() { _playing = true; _startTime = Time.time; }

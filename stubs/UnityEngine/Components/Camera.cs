@@ -3,21 +3,16 @@ namespace UnityEngine
 {
     public static class Screen
     {
-        internal const int DefaultWidth = 1920, DefaultHeight = 1080;
-        public static int width { get; internal set; } = DefaultWidth;
-        public static int height { get; internal set; } = DefaultHeight;
-
-        static Screen() { EngineHost.Resetting += () => { width = DefaultWidth; height = DefaultHeight; }; }
+        public static int width => 1920;
+        public static int height => 1080;
     }
 
     // Every camera maps as an orthographic one centred on its position (rotation is ignored): the screen
     // spans 2*orthographicSize world units vertically and aspect times that horizontally.
     public class Camera : Behaviour
     {
-        float? _aspect;
-        public bool orthographic { get; set; } = true;
         public float orthographicSize { get; set; } = 5f;
-        public float aspect { get => _aspect ?? (float)Screen.width / Screen.height; set => _aspect = value; }
+        public float aspect => (float)Screen.width / Screen.height;
 
         public static Camera main
         {

@@ -15,23 +15,8 @@ namespace UnityEngine
         /// <summary>Input.GetKeyDown(key) is true until the end of the next frame.</summary>
         public static void PressKey(KeyCode key) => Input.keysDown.Add(key);
 
-        public static void SetScreenSize(int width, int height) { Screen.width = width; Screen.height = height; }
-
         /// <summary>Puts one finger down (phase Began for the next frame, then Stationary) and sends OnPointerDown.</summary>
         public static void TouchDown(Vector2 screenPoint) => Down(screenPoint, HitAt(screenPoint));
-
-        /// <summary>Moves the finger (phase Moved with deltaPosition for the next frame).</summary>
-        public static void TouchMove(Vector2 screenPoint)
-        {
-            if (Input.touches.Count == 0) return;
-            Touch t = Input.touches[0];
-            t.deltaPosition = screenPoint - t.position;
-            t.position = screenPoint;
-            if (t.phase != TouchPhase.Began) t.phase = TouchPhase.Moved;
-            Input.touches[0] = t;
-            Input.mouse = screenPoint;
-            Input.over = HitAt(screenPoint);
-        }
 
         /// <summary>Lifts the finger (phase Ended for the next frame), sends OnPointerUp to the object that got the
         /// OnPointerDown, and OnPointerClick when the finger is still over the object whose click handler it pressed.</summary>
@@ -40,9 +25,8 @@ namespace UnityEngine
             if (Input.touches.Count == 0) return;
             Touch t = Input.touches[0];
             t.phase = TouchPhase.Ended;
-            t.deltaPosition = Vector2.zero;
             Input.touches[0] = t;
-            PointerEventData data = Data(t.position);
+            var data = new PointerEventData();
             if (Input.pressed != null) foreach (var h in Handlers<IPointerUpHandler>(Input.pressed)) h.OnPointerUp(data);
             if (Input.clickTarget != null && HandlerObject<IPointerClickHandler>(Input.over) == Input.clickTarget)
                 foreach (var h in Handlers<IPointerClickHandler>(Input.clickTarget)) h.OnPointerClick(data);
@@ -65,18 +49,15 @@ namespace UnityEngine
         /// <summary>Sends OnCollisionEnter2D(Collision2D), or OnTriggerEnter2D(Collider2D) when trigger, to both objects.</summary>
         public static void Collide(GameObject a, GameObject b, bool trigger = false) => Contact(a, b, trigger ? "OnTriggerEnter2D" : "OnCollisionEnter2D", trigger);
 
-        /// <summary>Sends OnCollisionExit2D, or OnTriggerExit2D when trigger, to both objects.</summary>
-        public static void Separate(GameObject a, GameObject b, bool trigger = false) => Contact(a, b, trigger ? "OnTriggerExit2D" : "OnCollisionExit2D", trigger);
-
         static void Down(Vector2 p, GameObject hit)
         {
             Input.touches.Clear();
-            Input.touches.Add(new Touch { fingerId = 0, position = p, phase = TouchPhase.Began });
+            Input.touches.Add(new Touch { position = p, phase = TouchPhase.Began });
             Input.mouse = p;
             Input.over = hit;
             Input.pressed = HandlerObject<IPointerDownHandler>(hit);
             Input.clickTarget = HandlerObject<IPointerClickHandler>(hit);
-            if (Input.pressed != null) foreach (var h in Handlers<IPointerDownHandler>(Input.pressed)) h.OnPointerDown(Data(p));
+            if (Input.pressed != null) foreach (var h in Handlers<IPointerDownHandler>(Input.pressed)) h.OnPointerDown(new PointerEventData());
         }
 
         static GameObject HitAt(Vector2 screenPoint)
@@ -85,8 +66,6 @@ namespace UnityEngine
             Collider2D hit = Physics2D.OverlapPoint(cam != null ? (Vector2)cam.ScreenToWorldPoint(screenPoint) : screenPoint);
             return hit != null ? hit.gameObject : null;
         }
-
-        static PointerEventData Data(Vector2 p) => new PointerEventData(null) { pointerId = 0, position = p };
 
         static GameObject HandlerObject<T>(GameObject go)
         {

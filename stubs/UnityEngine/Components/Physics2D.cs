@@ -49,10 +49,8 @@ namespace UnityEngine
 
     public class Collision2D
     {
-        public Collision2D(GameObject other) { gameObject = other; collider = other.GetComponent<Collider2D>(); }
+        public Collision2D(GameObject other) { gameObject = other; }
         public GameObject gameObject { get; }
-        public Collider2D collider { get; }
-        public Transform transform => gameObject.transform;
     }
 
     public static class Physics2D

@@ -29,10 +29,7 @@ namespace UnityEngine
         public Bounds bounds { get; set; }
     }
 
-    public class Material : Object
-    {
-        public Color color { get; set; } = Color.white;
-    }
+    public class Material : Object { }
 
     public class Mesh : Object
     {

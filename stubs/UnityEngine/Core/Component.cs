@@ -1,7 +1,5 @@
 /* Stand-in for the Unity engine (UnityEngine): Component, Behaviour and MonoBehaviour (coroutines, Invoke). */
-using System;
 using System.Collections;
-using System.Linq;
 
 namespace UnityEngine
 {
@@ -20,11 +18,9 @@ namespace UnityEngine
         internal virtual bool IsEnabled => true;
 
         public T GetComponent<T>() => owner.GetComponent<T>();
-        public Component GetComponent(Type type) => owner.GetComponent(type);
         public T[] GetComponents<T>() => owner.GetComponents<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => owner.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => owner.GetComponentsInChildren<T>(includeInactive);
-        public T GetComponentInParent<T>() => owner.GetComponentInParent<T>();
     }
 
     public class Behaviour : Component
@@ -63,11 +59,7 @@ namespace UnityEngine
         public void StopCoroutine(string methodName) => Coroutines.Stop(this, c => c.startedByName == methodName);
         public void StopAllCoroutines() => Coroutines.Stop(this, c => true);
 
-        public void Invoke(string methodName, float time) => Invokes.Add(this, methodName, time, -1);
-        public void InvokeRepeating(string methodName, float time, float repeatRate) => Invokes.Add(this, methodName, time, repeatRate);
-        public void CancelInvoke() => Invokes.Cancel(this, null);
-        public void CancelInvoke(string methodName) => Invokes.Cancel(this, methodName);
-        public bool IsInvoking() => Invokes.list.Any(i => i.target == this);
-        public bool IsInvoking(string methodName) => Invokes.list.Any(i => i.target == this && i.method == methodName);
+        public void Invoke(string methodName, float time) => Invokes.Add(this, methodName, time);
+        public void CancelInvoke() => Invokes.Cancel(this);
     }
 }

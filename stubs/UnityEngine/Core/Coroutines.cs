@@ -138,17 +138,16 @@ namespace UnityEngine
 
     internal static class Invokes
     {
-        internal sealed class Entry { internal MonoBehaviour target; internal string method; internal double due; internal float rate; internal int frame; }
+        internal sealed class Entry { internal MonoBehaviour target; internal string method; internal double due; internal int frame; }
         internal static readonly List<Entry> list = new List<Entry>();
 
-        internal static void Add(MonoBehaviour target, string method, float time, float rate)
+        internal static void Add(MonoBehaviour target, string method, float time)
         {
             if (Messages.Find(target.GetType(), method, 0) == null) { Debug.LogError($"Trying to Invoke method: {target.GetType().Name}.{method} couldn't be called."); return; }
-            list.Add(new Entry { target = target, method = method, due = Time.now + time, rate = rate, frame = Time.frameCount });
+            list.Add(new Entry { target = target, method = method, due = Time.now + time, frame = Time.frameCount });
         }
 
-        internal static void Cancel(MonoBehaviour target, string method) =>
-            list.RemoveAll(e => e.target == target && (method == null || e.method == method));
+        internal static void Cancel(MonoBehaviour target) => list.RemoveAll(e => e.target == target);
 
         internal static void Run()
         {
@@ -156,8 +155,7 @@ namespace UnityEngine
             {
                 if (!list.Contains(e) || e.frame >= Time.frameCount || e.due > Time.now + 1e-6) continue;
                 if (e.target.destroyed) { list.Remove(e); continue; }
-                if (e.rate > 0) { e.due += e.rate; e.frame = Time.frameCount; }
-                else list.Remove(e);
+                list.Remove(e);
                 Messages.Call(e.target, e.method);
             }
         }

@@ -126,7 +126,7 @@ namespace UnityEngine
         {
             if (c.destroyed) return;
             if (c.awoken) Messages.Call(c, "OnDestroy");
-            if (c is MonoBehaviour mb) { Coroutines.Stop(mb, _ => true); Invokes.Cancel(mb, null); }
+            if (c is MonoBehaviour mb) { Coroutines.Stop(mb, _ => true); Invokes.Cancel(mb); }
             c.destroyed = true;
         }
 
@@ -175,7 +175,7 @@ namespace UnityEngine
 
         // ---- Instantiate ----
 
-        internal static Object Clone(Object original, Transform parent, bool worldPositionStays, (Vector3 position, Quaternion rotation)? pose)
+        internal static Object Clone(Object original, Transform parent)
         {
             if (Object.IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject source = original as GameObject ?? (original as Component)?.gameObject;
@@ -192,13 +192,7 @@ namespace UnityEngine
             Transform st = source.transform, ct = clone.transform;
             ct.Attach(parent);
             parent?.children.Add(ct);
-            if (pose.HasValue) { ct.position = pose.Value.position; ct.rotation = pose.Value.rotation; }
-            else if (parent == null || worldPositionStays) { ct.position = st.position; ct.rotation = st.rotation; }
-            if (parent != null && worldPositionStays)
-            {
-                Vector3 s = st.lossyScale, ps = parent.lossyScale;
-                ct.localScale = new Vector3(ps.x == 0 ? 0 : s.x / ps.x, ps.y == 0 ? 0 : s.y / ps.y, ps.z == 0 ? 0 : s.z / ps.z);
-            }
+            if (parent == null) { ct.position = st.position; ct.rotation = st.rotation; }
             foreach (var (from, to) in pairs) CopyFields(from, to, from.GetType(), map, 0);
             if (clone.activeInHierarchy) ActiveChanged(clone, true);
             return original is Component ? map[original] : clone;
@@ -206,7 +200,7 @@ namespace UnityEngine
 
         static GameObject CloneTree(GameObject source, Dictionary<Object, Object> map, List<(Component, Component)> pairs)
         {
-            var go = new GameObject(source.name) { tag = source.tag, layer = source.layer };
+            var go = new GameObject(source.name) { tag = source.tag };
             go.SetActiveSilently(source.activeSelf);
             map[source] = go;
             map[source.transform] = go.transform;

@@ -29,10 +29,8 @@ namespace UnityEngine
         public static void Frame(float deltaTime = 1f / 60f)
         {
             Time.frameCount++;
-            Time.unscaledDeltaTime = deltaTime;
-            Time.deltaTime = deltaTime * Time.timeScale;
+            Time.deltaTime = deltaTime;
             Time.now += Time.deltaTime;
-            Time.unscaledNow += deltaTime;
             Engine.StartPending();
             Engine.Each("FixedUpdate");
             Engine.Each("Update");
@@ -59,10 +57,9 @@ namespace UnityEngine
         {
             Engine.Clear();
             SceneManager.Reset();
-            Time.now = Time.unscaledNow = 0;
-            Time.deltaTime = Time.unscaledDeltaTime = 0;
+            Time.now = 0;
+            Time.deltaTime = 0;
             Time.frameCount = 0;
-            Time.timeScale = 1f;
             PlayerPrefs.ClearMemory();
             Resources.registered.Clear();
             OpenedUrls.Clear();

@@ -22,15 +22,10 @@ namespace UnityEngine
             sceneData = SceneData.Active;
             Engine.gameObjects.Add(this);
         }
-        public GameObject(string name, params Type[] components) : this(name)
-        {
-            foreach (var t in components) AddComponent(t);
-        }
 
         public Transform transform { get; internal set; }
         public GameObject gameObject => this;
         public string tag { get; set; } = "Untagged";
-        public int layer { get; set; }
         public bool CompareTag(string t) => tag == t;
         public Scene scene => new Scene(transform.root.gameObject.sceneData);
 
@@ -49,7 +44,7 @@ namespace UnityEngine
         public Component AddComponent(Type type)
         {
             foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (var t in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
+                foreach (var t in new[] { r.m_Type0, r.m_Type1 })
                     if (t != null && GetComponent(t) == null && !t.IsAbstract) AddComponent(t);
             if (type == typeof(Transform)) return transform;
             var c = Engine.Create(type, this);
@@ -75,16 +70,6 @@ namespace UnityEngine
             list.AddRange(go.GetComponents<T>());
             foreach (var child in go.transform.children.ToArray()) Collect(child.gameObject, list, includeInactive);
         }
-        public T GetComponentInParent<T>()
-        {
-            for (var t = transform; t != null; t = t.parent)
-            {
-                if (!t.gameObject.activeInHierarchy) continue;
-                var c = t.gameObject.GetComponent<T>();
-                if (c != null) return c;
-            }
-            return default;
-        }
 
         public static GameObject Find(string name)
         {
@@ -102,6 +87,5 @@ namespace UnityEngine
         }
         public static GameObject[] FindGameObjectsWithTag(string tag) =>
             Engine.gameObjects.Where(g => !g.destroyed && g.activeInHierarchy && g.tag == tag).ToArray();
-        public static GameObject FindWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
     }
 }

@@ -20,7 +20,6 @@ namespace UnityEngine
         }
 
         public virtual string name { get => objectName; set => objectName = value; }
-        public int GetInstanceID() => instanceId;
         public override string ToString() => $"{name} ({GetType().FullName})";
         public override bool Equals(object other) => ReferenceEquals(this, other);
         public override int GetHashCode() => instanceId;
@@ -30,19 +29,12 @@ namespace UnityEngine
         public static bool operator ==(Object a, Object b) => IsNull(a) ? IsNull(b) : !IsNull(b) && ReferenceEquals(a, b);
         public static bool operator !=(Object a, Object b) => !(a == b);
 
-        public static Object Instantiate(Object original) => Engine.Clone(original, null, false, null);
-        public static Object Instantiate(Object original, Transform parent) => Engine.Clone(original, parent, false, null);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Engine.Clone(original, null, true, (position, rotation));
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) => Engine.Clone(original, parent, true, (position, rotation));
-        public static T Instantiate<T>(T original) where T : Object => (T)Engine.Clone(original, null, false, null);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Engine.Clone(original, parent, false, null);
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Engine.Clone(original, parent, worldPositionStays, null);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Engine.Clone(original, null, true, (position, rotation));
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Engine.Clone(original, parent, true, (position, rotation));
+        public static Object Instantiate(Object original) => Engine.Clone(original, null);
+        public static T Instantiate<T>(T original) where T : Object => (T)Engine.Clone(original, null);
+        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Engine.Clone(original, parent);
 
         /// <summary>Destroys at the end of the current frame (or after t seconds).</summary>
         public static void Destroy(Object obj, float t = 0f) { if (!IsNull(obj)) Engine.pendingDestroys.Add((obj, Time.now + t)); }
-        public static void DestroyImmediate(Object obj) => Engine.DestroyNow(obj);
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target as GameObject ?? (target as Component)?.gameObject;

@@ -7,7 +7,6 @@ namespace UnityEngine
 {
     public class TextAsset : Object
     {
-        public TextAsset() : this("") { }
         public TextAsset(string text) { this.text = text; }
         public string text { get; }
         public override string ToString() => text;
@@ -18,7 +17,6 @@ namespace UnityEngine
         internal static readonly Dictionary<string, Object> registered = new Dictionary<string, Object>();
 
         public static Object Load(string path) => Load(path, typeof(Object));
-        public static T Load<T>(string path) where T : Object => (T)Load(path, typeof(T));
 
         /// <summary>A TextAsset from Resources/&lt;path&gt;.json or .txt beside the program, else the asset a host registered, else null.</summary>
         public static Object Load(string path, Type systemTypeInstance)

@@ -11,7 +11,6 @@ namespace UnityEngine.SceneManagement
     internal sealed class SceneData
     {
         internal readonly string name;
-        internal bool loaded = true;
         internal SceneData(string name) { this.name = name; }
 
         internal static readonly SceneData DontDestroy = new SceneData("DontDestroyOnLoad");
@@ -25,15 +24,12 @@ namespace UnityEngine.SceneManagement
         internal readonly SceneData data;
         internal Scene(SceneData data) { this.data = data; }
         public string name => data?.name;
-        public bool isLoaded => data != null && data.loaded;
         public bool IsValid() => data != null;
         public GameObject[] GetRootGameObjects()
         {
             var d = data;
             return Engine.gameObjects.Where(g => !g.destroyed && g.transform.parent == null && g.sceneData == d).ToArray();
         }
-        public static bool operator ==(Scene a, Scene b) => a.data == b.data;
-        public static bool operator !=(Scene a, Scene b) => a.data != b.data;
         public override bool Equals(object o) => o is Scene s && s.data == data;
         public override int GetHashCode() => data?.GetHashCode() ?? 0;
     }
@@ -120,7 +116,6 @@ namespace UnityEngine.SceneManagement
         static void Unload(SceneData scene)
         {
             foreach (var go in new Scene(scene).GetRootGameObjects()) Engine.DestroyNow(go);
-            scene.loaded = false;
             scenes.Remove(scene);
             if (active == scene) active = scenes.FirstOrDefault();
         }

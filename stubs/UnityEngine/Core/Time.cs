@@ -5,12 +5,10 @@ namespace UnityEngine
 {
     public static class Time
     {
-        internal static double now, unscaledNow;
+        internal static double now;
         public static float deltaTime { get; internal set; }
-        public static float unscaledDeltaTime { get; internal set; }
         public static float time => (float)now;
         public static int frameCount { get; internal set; }
-        public static float timeScale { get; set; } = 1f;
     }
 
     public static class Debug
