@@ -88,15 +88,7 @@ public class BossCharacterController : MonoBehaviour
 
 	public void FollowTruck()
 	{
-		Vector3 endPosition = followTruckPosition.transform.position;
-		float x = characterContainer.transform.position.x;
-
-		_currentSequence.Kill();
-		spineCharacterController.SetState(CharacterSpineController.State.Run, AnimationUtils.GetDirection(x, endPosition.x));
-
-		_currentSequence = DOTween.Sequence();
-		_currentSequence.Append(characterContainer.transform.DOMove(endPosition, AnimationUtils.GetDuration(x, endPosition.x, RUNNING_SPEED, 0.2f)).SetEase(Ease.Linear));
-		_currentSequence.AppendCallback(() => {
+		RunTo(followTruckPosition.transform.position).AppendCallback(() => {
 			spineCharacterController.SetState(CharacterSpineController.State.Idle, CharacterSpineController.Direction.None);
 		});
 	}
@@ -109,14 +101,8 @@ public class BossCharacterController : MonoBehaviour
 	{
 		Vector3 jumpOffPosition = jumpOff.transform.position;
 		Vector3 jumpToPosition = jumpTo.transform.position;
-		float x = characterContainer.transform.position.x;
 
-		_currentSequence.Kill();
-		spineCharacterController.SetState(CharacterSpineController.State.Run, AnimationUtils.GetDirection(x, jumpOffPosition.x));
-
-		_currentSequence = DOTween.Sequence();
-		_currentSequence.Append(characterContainer.transform.DOMove(jumpOffPosition, AnimationUtils.GetDuration(x, jumpOffPosition.x, RUNNING_SPEED, 0.2f)).SetEase(Ease.Linear));
-		_currentSequence.AppendCallback(() => {
+		RunTo(jumpOffPosition).AppendCallback(() => {
 			spineCharacterController.SetState(CharacterSpineController.State.Jump, AnimationUtils.GetDirection(jumpOffPosition.x, jumpToPosition.x));
 		});
 		_currentSequence.Append(characterContainer.transform.DOJump(jumpToPosition, 5f, 1, AnimationUtils.GetDuration(jumpOffPosition.x, jumpToPosition.x, RUNNING_SPEED, 0.2f) * 2f).SetEase(Ease.Linear));
@@ -127,6 +113,21 @@ public class BossCharacterController : MonoBehaviour
 			SetAnimation("paddle", true);
 			onFinished();
 		});
+	}
+
+	/// <summary>
+	/// Replaces the current sequence with a new one in which the boss runs to endPosition.
+	/// </summary>
+	private Sequence RunTo(Vector3 endPosition)
+	{
+		float x = characterContainer.transform.position.x;
+
+		_currentSequence.Kill();
+		spineCharacterController.SetState(CharacterSpineController.State.Run, AnimationUtils.GetDirection(x, endPosition.x));
+
+		_currentSequence = DOTween.Sequence();
+		_currentSequence.Append(characterContainer.transform.DOMove(endPosition, AnimationUtils.GetDuration(x, endPosition.x, RUNNING_SPEED, 0.2f)).SetEase(Ease.Linear));
+		return _currentSequence;
 	}
 
 	private TrackEntry SetAnimation(string id, bool loop)
