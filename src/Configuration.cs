@@ -2,7 +2,7 @@
  * The game's configuration, built from ConfigService once the config files are loaded: the
  * hidden-object game (rooms, items, collections, draw probabilities, item amounts, history length
  * and alarm timeouts), the mission scenes with mission durations and travel timeouts, and the
- * purchasable packages. Global values missing from the files fall back to the defaults below.
+ * purchasable packages. Global values are read from global.json.
  * UnlockPurchases later marks bought rooms and mission scenes as unlocked in place.
  */
 using System;
@@ -54,11 +54,11 @@ public class Configuration {
 			config.items = configService.GetItems();
 			config.collections = configService.GetCollections();
 			config.drawProbabilities = configService.GetDrawProbabilities();
-			config.amountItemsSpawnMin = configService.GetGlobalInt("amountItemsSpawnMin", 3);
-			config.amountItemsSpawnMax = configService.GetGlobalInt("amountItemsSpawnMax", 5);
-			config.itemHistoryLength = configService.GetGlobalInt("itemHistoryLength", 6);
-			config.timeoutMin = configService.GetGlobalFloat("timeoutMin", 30f);
-			config.timeoutMax = configService.GetGlobalFloat("timeoutMax", 60f);
+			config.amountItemsSpawnMin = configService.GetGlobalInt("amountItemsSpawnMin");
+			config.amountItemsSpawnMax = configService.GetGlobalInt("amountItemsSpawnMax");
+			config.itemHistoryLength = configService.GetGlobalInt("itemHistoryLength");
+			config.timeoutMin = configService.GetGlobalFloat("timeoutMin");
+			config.timeoutMax = configService.GetGlobalFloat("timeoutMax");
 
 			return config;
 		}
@@ -103,12 +103,12 @@ public class Configuration {
 		public static Mission FromConfigService (ConfigService configService) {
 			Mission config = new Mission();
 			config.idMissionSceneMap = configService.GetMissionScenes();
-			config.missionTravelTimeoutMin = configService.GetGlobalFloat("missionTravelTimeoutMin", 5f);
-			config.missionTravelTimeoutMax = configService.GetGlobalFloat("missionTravelTimeoutMax", 10f);
-			config.fireFightDuration = configService.GetGlobalFloat("fireFightDuration", 5f);
-			config.catRescueDuration = configService.GetGlobalFloat("catRescueDuration", 3f);
-			config.boatFireFightDuration = configService.GetGlobalFloat("boatFireFightDuration", 5f);
-			config.heliFireFightDuration = configService.GetGlobalFloat("heliFireFightDuration", 5f);
+			config.missionTravelTimeoutMin = configService.GetGlobalFloat("missionTravelTimeoutMin");
+			config.missionTravelTimeoutMax = configService.GetGlobalFloat("missionTravelTimeoutMax");
+			config.fireFightDuration = configService.GetGlobalFloat("fireFightDuration");
+			config.catRescueDuration = configService.GetGlobalFloat("catRescueDuration");
+			config.boatFireFightDuration = configService.GetGlobalFloat("boatFireFightDuration");
+			config.heliFireFightDuration = configService.GetGlobalFloat("heliFireFightDuration");
 
 			return config;
 		}
