@@ -1,5 +1,5 @@
 /*
- * Moves the house camera between CameraNodes: to a given node, to the node connected in a swipe
+ * Moves the main camera between CameraNodes: to a given node, to the node connected in a swipe
  * direction, or to the alert node. A move tweens the camera's x, y and orthographic size to the
  * node's values and replaces a move still running. The camera starts on startNode.
  * Moves the player asks for (RequestToMoveToNode, MoveToDirection) are ignored while input is
@@ -22,10 +22,6 @@ public class CameraControllerHouseView : View
 
 	private const float ALERT_MOVE_DURATION = 1f;
 
-	/// <summary>
-	/// The camera moved; when not set, the main camera.
-	/// </summary>
-	public Camera houseCamera;
 	public CameraNode startNode;
 	public CameraNode alertNode;
 
@@ -39,8 +35,6 @@ public class CameraControllerHouseView : View
 	private CameraNode _currentNode;
 	private Sequence _move;
 
-	private Camera targetCamera { get { return houseCamera != null ? houseCamera : Camera.main; } }
-
 	protected override void Start()
 	{
 		base.Start();
@@ -49,8 +43,9 @@ public class CameraControllerHouseView : View
 		if (_currentNode == null && startNode != null)
 		{
 			_currentNode = startNode;
-			targetCamera.transform.position = new Vector3(startNode.x, startNode.y, targetCamera.transform.position.z);
-			targetCamera.orthographicSize = startNode.cameraSize;
+			Camera camera = Camera.main;
+			camera.transform.position = new Vector3(startNode.x, startNode.y, camera.transform.position.z);
+			camera.orthographicSize = startNode.cameraSize;
 			UpdateState(StateOf(startNode));
 		}
 	}
@@ -131,7 +126,7 @@ public class CameraControllerHouseView : View
 		_move.Kill();
 		_currentNode = node;
 
-		Camera camera = targetCamera;
+		Camera camera = Camera.main;
 		_move = DOTween.Sequence();
 		_move.Append(camera.transform.DOMoveX(node.x, duration).SetEase(Ease.InOutSine));
 		_move.Join(camera.transform.DOMoveY(node.y, duration).SetEase(Ease.InOutSine));

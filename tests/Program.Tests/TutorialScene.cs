@@ -129,7 +129,7 @@ public class TutorialScene
         s.first = Node("workshop", 0, 3, false);
         s.second = Node("controlroom", 6, 3, false);
         var cameraController = B<CameraControllerHouseView>("CameraController", null, c => {
-            c.houseCamera = s.camera; c.startNode = start; c.alertNode = overview; });
+            c.startNode = start; c.alertNode = overview; });
         B<SwipeControllerHouse>("Swipe", null, c => c.cameraController = cameraController);
         var alerts = new[] { s.Room(0, "workshop", 0, true), s.Room(1, "controlroom", 6, secondLocation) };
         s.zoomHint = Hint("zoom hint");

@@ -107,10 +107,10 @@ public class TutorialTests
     {
         TestGame.Start();
         TestGame.InScene("05_House");
-        var camera = TestGame.Build<Camera>("Camera");
+        TestGame.Build<Camera>("Camera");
         var outNode = TutorialScene.Node("out", 0, 10, true);
         var inNode = TutorialScene.Node("in", 0, 3, false);
-        var controller = TestGame.Build<CameraControllerHouseView>("CameraController", c => { c.houseCamera = camera; c.startNode = outNode; });
+        var controller = TestGame.Build<CameraControllerHouseView>("CameraController", c => { c.startNode = outNode; });
         GameObject Touchable(CameraNode node)
         {
             var t = TestGame.Build<TouchableCameraNode>("touch", x => { x.cameraController = controller; x.cameraNode = node; });
