@@ -27,8 +27,7 @@ public class HouseTests
     static Configuration.HiddenObject Config => Get<Configuration>().hiddenObject;
     static House House => Get<House>();
     static HiddenObjects Hidden => Get<HiddenObjects>();
-    static bool Playing(AudioId id) => UnityEngine.Object.FindObjectsOfType<AudioSource>().Any(s => s.isPlaying && s.clip != null && s.clip.name == id.ToString());
-    static string Animation(Component c) => c.GetComponent<SkeletonAnimation>().state.GetCurrent(0)?.Animation.Name;
+    static string Animation(Component c) => MissionScene.Animation(c.GetComponent<SkeletonAnimation>());
     static bool Loaded(string scene) => SceneManager.GetSceneByName(scene).IsValid();
     static void InState(State state) => Assert.Equal(state, House.state);
     static void Tap(GameObject target) => EngineHost.Tap(target);
@@ -139,7 +138,7 @@ public class HouseTests
             Assert.DoesNotContain(item, Hidden.currentItems);
         }
         InState(State.AlertPhoneIsRinging);
-        Assert.True(Playing(AudioId.TelephoneRings) && scene.buttons.alertButton.gameObject.activeSelf);
+        Assert.True(Screens.Playing(AudioId.TelephoneRings) && scene.buttons.alertButton.gameObject.activeSelf);
         AssertNoErrors();
     }
 
@@ -157,7 +156,7 @@ public class HouseTests
         Assert.Equal("phone-answer", Animation(scene.house.boss));
         Run(1.1f);
         InState(State.Alert);
-        Assert.True(Playing(AudioId.StationAlert) && !Playing(AudioId.TelephoneRings));
+        Assert.True(Screens.Playing(AudioId.StationAlert) && !Screens.Playing(AudioId.TelephoneRings));
         Assert.Equal(2, House.amountCharactersBusy);
         Assert.Equal("panic", Animation(scene.rooms["workshop"].character));
         Tap(scene.rooms["workshop"].backdrop); // camera locked on the vehicle's zoom-out node
@@ -173,7 +172,7 @@ public class HouseTests
         Run(5f);
         Assert.True(Loaded(mission.name));
         Assert.False(Loaded(SceneNames.House));
-        Assert.False(Playing(AudioId.StationAlert));
+        Assert.False(Screens.Playing(AudioId.StationAlert));
         AssertNoErrors();
     }
 
@@ -209,7 +208,7 @@ public class HouseTests
         Assert.Equal(SkyBackgroundId.Yellow, scene.sky.backgrounds.Single(b => b.container.activeSelf).id);
         Tap(scene.radio);
         Assert.Equal(AudioId.MusicHouse02, House.currentBackgroundMusic);
-        Assert.True(Playing(AudioId.MusicHouse02));
+        Assert.True(Screens.Playing(AudioId.MusicHouse02));
 
         var staff = scene.rooms["workshop"].staff.spineCharacterController.skeletonAnimation.skeleton;
         Assert.Equal("figure2", staff.Skin.Name);
@@ -416,10 +415,10 @@ public class HouseTests
         Assert.Equal((0f, 4f), (ramp.transform.localPosition.y, MathF.Round(ramp.transform.eulerAngles.z, 3)));
 
         Tap(scene.vehicles[Truck]);
-        Assert.True(Playing(AudioId.TruckAlarm));
+        Assert.True(Screens.Playing(AudioId.TruckAlarm));
         Assert.Equal("active", Animation(scene.vehicles[Truck]));
         Run(3.1f);
-        Assert.False(Playing(AudioId.TruckAlarm));
+        Assert.False(Screens.Playing(AudioId.TruckAlarm));
         AssertNoErrors();
     }
 

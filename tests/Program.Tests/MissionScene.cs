@@ -45,8 +45,7 @@ public class MissionScene
             var cover = Make<FadeableCanvasGroup>("Cover", null);
             cover.gameObject.SetActive(false);
             TestGame.Build<UITransitionView>("UITransition", v => v.cover = cover);
-            foreach (AudioId id in Enum.GetValues(typeof(AudioId)))
-                EngineHost.RegisterResource("Audio/" + id, new AudioClip { name = id.ToString() });
+            Screens.Sounds(Enum.GetValues<AudioId>());
         }
         TestGame.Get<Mission>().nextVehicle = vehicle;
         TestGame.Dispatch(EventId.MISSION_SELECT_SCENE);
@@ -243,9 +242,6 @@ public class MissionScene
     }
 
     public void TouchAt(Vector3 point) => EngineHost.TouchDown(camera.WorldToScreenPoint(point));
-
-    public static bool Playing(AudioId id) =>
-        GameObject.Find("Audio Service").GetComponents<AudioSource>().Any(s => s.isPlaying && s.clip != null && s.clip.name == id.ToString());
 
     public static string Animation(SkeletonAnimation spine) => spine.state.GetCurrent(0)?.Animation.Name;
 

@@ -77,11 +77,11 @@ public class MissionTests
         scene.TouchAt(scene.vehicleTouch.transform.position);
         TestGame.Run(1.6f);
         Assert.Equal(scene.truck.fastSpeed, joint.motor.motorSpeed);
-        Assert.True(MissionScene.Playing(AudioId.TruckAlarm));
+        Assert.True(Screens.Playing(AudioId.TruckAlarm));
         EngineHost.TouchUp();
         TestGame.Run(1.6f);
         Assert.Equal(scene.truck.slowSpeed, joint.motor.motorSpeed);
-        Assert.False(MissionScene.Playing(AudioId.TruckAlarm));
+        Assert.False(Screens.Playing(AudioId.TruckAlarm));
         Assert.True(scene.spawner.GetComponentsInChildren<SceneryElement>().Min(e => e.transform.position.x) < -60f);
         Assert.Equal(scene.camera.transform.position.x / 2, scene.plane.transform.position.x, 3);
 
@@ -104,7 +104,7 @@ public class MissionTests
         FireMissionLocation fire = null;
         var scene = Load(MissionVehicleId.Truck, s => fire = s.Fire("house"));
         scene.Arrive();
-        Assert.True(MissionScene.Playing(AudioId.FireBurning));
+        Assert.True(Screens.Playing(AudioId.FireBurning));
         TestGame.Run(11f);
         Near(-10f, Angle(scene.truck.fixedLadder.transform));
         Assert.Equal("shoot-water", Animation(fire.characters.staffLead.spineCharacterController.skeletonAnimation));
@@ -113,11 +113,11 @@ public class MissionTests
         Vector3 target = fire.fires[1].transform.position;
         scene.TouchAt(target);
         TestGame.Run(0.1f);
-        Assert.True(MissionScene.Playing(AudioId.WaterHoseSpraying));
+        Assert.True(Screens.Playing(AudioId.WaterHoseSpraying));
         Near(0f, scene.hose.TouchDistanceTo(target.x, target.y));
         TestGame.Run(Config.fireFightDuration);
         Assert.All(fire.fires, f => Assert.False(f.fire.activeSelf));
-        Assert.False(MissionScene.Playing(AudioId.FireBurning));
+        Assert.False(Screens.Playing(AudioId.FireBurning));
         Assert.True(scene.finished.content.activeSelf);
         TestGame.Run(4f);
         Assert.Equal("megaphone-happy", Animation(fire.characters.boss.skeletonAnimation));
@@ -168,7 +168,7 @@ public class MissionTests
             });
             scene.TouchAt(scene.vehicleTouch.transform.position);
             TestGame.Run(0.5f);
-            Assert.True(MissionScene.Playing(boatFire != null ? AudioId.BoatAlarmEU : AudioId.HelicopterAlarmEU));
+            Assert.True(Screens.Playing(boatFire != null ? AudioId.BoatAlarmEU : AudioId.HelicopterAlarmEU));
             EngineHost.TouchUp();
             scene.Arrive();
             TestGame.Run(5f);
@@ -233,7 +233,7 @@ public class MissionTests
         scene.Wake().Arrive();
         TestGame.Run(3.1f);
         Assert.True(scene.finished.content.activeSelf);
-        Assert.True(MissionScene.Playing(AudioId.KidsCheer));
+        Assert.True(Screens.Playing(AudioId.KidsCheer));
         EngineHost.Tap(scene.next.gameObject);
         TestGame.Run(1.5f);
         Assert.False(SceneManager.GetSceneByName(SceneNames.House).IsValid());
@@ -243,8 +243,8 @@ public class MissionTests
         TestGame.Run(1.5f);
         Assert.True(SceneManager.GetSceneByName(SceneNames.House).IsValid());
         Assert.False(SceneManager.GetSceneByName(Mission.selectedScene.name).IsValid());
-        Assert.False(MissionScene.Playing(AudioId.KidsCheer));
-        Assert.False(MissionScene.Playing(AudioId.MusicMission01));
+        Assert.False(Screens.Playing(AudioId.KidsCheer));
+        Assert.False(Screens.Playing(AudioId.MusicMission01));
         TestGame.AssertNoErrors();
     }
 
@@ -261,7 +261,7 @@ public class MissionTests
             else EngineHost.Tap(scene.home.gameObject);
             TestGame.Run(1.5f);
             Assert.True(scene.root == null);
-            Assert.False(MissionScene.Playing(AudioId.MusicMission01));
+            Assert.False(Screens.Playing(AudioId.MusicMission01));
             Assert.True(SceneManager.GetSceneByName(SceneNames.House).IsValid());
         }
         TestGame.AssertNoErrors();
@@ -330,7 +330,7 @@ public class MissionTests
         EngineHost.TouchUp();
         TestGame.Run(1f);
         Near(0.5f, right.progress);
-        Assert.False(MissionScene.Playing(AudioId.WaterHoseSpraying));
+        Assert.False(Screens.Playing(AudioId.WaterHoseSpraying));
         scene.TouchAt(right.transform.position);
         TestGame.Run(0.7f);
         Assert.False(right.fire.activeSelf);
