@@ -63,14 +63,7 @@ public class HouseScene
         foreach (AudioId id in Enum.GetValues(typeof(AudioId)))
             EngineHost.RegisterResource("Audio/" + id, new AudioClip { name = id.ToString(), length = 1f });
 
-        if (UnityEngine.Object.FindObjectOfType<UITransitionView>() == null)
-        {
-            TestGame.InScene(SceneNames.PERSISTENT_UI);
-            var ui = new GameObject("UITransition");
-            ui.SetActive(false);
-            ui.AddComponent<UITransitionView>().cover = Go("Cover", ui.transform).AddComponent<FadeableCanvasGroup>();
-            ui.SetActive(true);
-        }
+        TestGame.Transition();
 
         TestGame.InScene(SceneNames.House);
         var scene = new HouseScene { root = new GameObject("House").transform };

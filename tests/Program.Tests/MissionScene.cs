@@ -41,10 +41,7 @@ public class MissionScene
     {
         if (UnityEngine.Object.FindObjectOfType<UITransitionView>() == null)
         {
-            TestGame.InScene(SceneNames.PERSISTENT_UI);
-            var cover = Make<FadeableCanvasGroup>("Cover", null);
-            cover.gameObject.SetActive(false);
-            TestGame.Build<UITransitionView>("UITransition", v => v.cover = cover);
+            TestGame.Transition();
             Screens.Sounds(Enum.GetValues<AudioId>());
         }
         TestGame.Get<Mission>().nextVehicle = vehicle;

@@ -27,7 +27,7 @@ public static class Screens
     {
         TestGame.Start(keepData);
         TestGame.Run(0.1f);
-        return Build<UITransitionView>("10_PersistentUI");
+        return TestGame.Transition();
     }
 
     /// <summary>Builds T in the scene with its object fields filled (see Fill), then setUp, then wakes it.</summary>

@@ -23,8 +23,7 @@ public class ShopTests
     {
         TestGame.Start();
         TestGame.Run(0.1f);
-        TestGame.InScene("10_PersistentUI");
-        TestGame.Build<UITransitionView>("UITransition", t => t.cover = new GameObject("Cover").AddComponent<FadeableCanvasGroup>());
+        TestGame.Transition();
         var g = TestGame.Build<FSGateView>("ParentGate", v => { v.headline = NewText(); v.task = NewText(); v.result = NewText(); v.container = new GameObject("Gate"); });
         var packages = TestGame.Get<Configuration>().purchases.packages.Select(p => TestGame.Build<IAPPackageView>(p.id, v =>
         {

@@ -57,6 +57,14 @@ public static class TestGame
         return component;
     }
 
+    /// <summary>The UI transition as 10_PersistentUI holds it, built there unless it is already.</summary>
+    public static UITransitionView Transition()
+    {
+        InScene("10_PersistentUI");
+        return UnityEngine.Object.FindObjectOfType<UITransitionView>()
+            ?? Build<UITransitionView>("UITransition", v => v.cover = Build<FadeableCanvasGroup>("Cover", null, v.transform));
+    }
+
     public static void Run(float seconds) => EngineHost.Run(seconds);
 
     public static bool Logged(string text) => Log.ToString().Contains(text);

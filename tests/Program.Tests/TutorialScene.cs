@@ -118,8 +118,7 @@ public class TutorialScene
             item.AddComponent<HiddenObjectItem>();
             EngineHost.RegisterResource(HiddenObjectItem.GetResourcePath(id), item);
         }
-        TestGame.InScene("10_PersistentUI");
-        B<UITransitionView>("Transition", null, v => v.cover = B<FadeableCanvasGroup>("cover", v.transform));
+        TestGame.Transition();
 
         TestGame.InScene("Tutorial_House");
         var s = new TutorialScene();
