@@ -114,7 +114,7 @@ public class HouseScene
         vehicles[MissionVehicleId.Truck] = truck;
         vehicles[MissionVehicleId.Helicopter] = heli;
         vehicles[MissionVehicleId.Boat] = boat;
-        boss.vehicleController = BoardingFor(figure.gameObject, boat, -7);
+        boss.vehicleController = BoardingFor(figure.gameObject, -7);
 
         for (int i = 0; i < Floors.Length; i++) floors.Add(Floor(Floors[i], i * 100));
         var floorsView = Go("Floors", root).AddComponent<DynamicFloorsView>();
@@ -240,7 +240,7 @@ public class HouseScene
         var collider = character.prankCharacterCollider = Go("PrankCollider", staff.transform).AddComponent<PrankGuyCharacterCollider>();
         collider.spineController = figure;
         collider.idleController = idle;
-        character.vehicleController = BoardingFor(staff, (HouseBoatController)vehicles[MissionVehicleId.Boat], 7);
+        character.vehicleController = BoardingFor(staff, 7);
         character.runningPositions = new[] { Go("Run", room.content.transform, -3), Go("Run", room.content.transform, 3) };
         character.touchTrigger = Touch(Go("Touch", staff.transform), character.OnTouched);
         room.staff = staff.AddComponent<CharacterSetupView>();
@@ -271,19 +271,25 @@ public class HouseScene
         return location;
     }
 
-    /// <summary>How a character boards each vehicle: straight in for the truck and helicopter, a run to the boat.</summary>
-    List<Boarding> BoardingFor(GameObject character, HouseBoatController boat, float x)
+    /// <summary>How a character boards each vehicle: a run to the truck's or helicopter's entry, a run to the boat.</summary>
+    List<Boarding> BoardingFor(GameObject character, float x)
     {
-        var straight = character.AddComponent<AlertVehicleCharacterController>();
         var toBoat = character.AddComponent<AlertBoatCharacterController>();
         toBoat.characterContainer = character;
         toBoat.spineCharacterController = character.GetComponent<CharacterSpineController>();
         toBoat.enterBoatPosition = Mark("BoatEntry", root, x);
-        toBoat.boat = boat;
-        return new List<Boarding> {
-            new Boarding { vehicle = MissionVehicleId.Truck, controller = straight },
-            new Boarding { vehicle = MissionVehicleId.Helicopter, controller = straight },
-            new Boarding { vehicle = MissionVehicleId.Boat, controller = toBoat } };
+        toBoat.boat = (HouseBoatController)vehicles[MissionVehicleId.Boat];
+        var boarding = new List<Boarding> { new Boarding { vehicle = MissionVehicleId.Boat, controller = toBoat } };
+        foreach (var id in new[] { MissionVehicleId.Truck, MissionVehicleId.Helicopter })
+        {
+            var toVehicle = character.AddComponent<AlertHouseVehicleCharacterController>();
+            toVehicle.characterContainer = character;
+            toVehicle.spineCharacterController = toBoat.spineCharacterController;
+            toVehicle.enterVehiclePosition = Mark("Entry" + id, root, vehicles[id].transform.position.x + 1);
+            toVehicle.vehicle = vehicles[id];
+            boarding.Add(new Boarding { vehicle = id, controller = toVehicle });
+        }
+        return boarding;
     }
 
     static CharacterSpineController Figure(string name, Transform parent, float x)

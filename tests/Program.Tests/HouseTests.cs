@@ -165,8 +165,14 @@ public class HouseTests
 
         var mission = Get<Mission>().selectedScene;
         Assert.Equal(Truck, mission.vehicle);
-        Tap(scene.rooms["workshop"].character.touchTrigger);
+        var staff = scene.rooms["workshop"].character;
+        Tap(staff.touchTrigger);
+        Run(3f); // runs to the truck's entry, gets in and is hidden
+        Assert.Equal(-7f, staff.transform.position.x);
+        Assert.True(!staff.gameObject.activeSelf && Animation(scene.vehicles[Truck]) == "hop-in");
+        InState(State.Alert);
         Tap(scene.rooms["controlroom"].character.touchTrigger);
+        Run(3f);
         InState(State.TransitionToMission);
         Assert.Equal("drive-driver", Animation(scene.vehicles[Truck]));
         Run(5f);
