@@ -4,7 +4,8 @@
  * node's values and replaces a move still running. The camera starts on startNode.
  * Moves the player asks for (RequestToMoveToNode, MoveToDirection) are ignored while input is
  * locked, and they set the zoom state from the target node, raising onZoomIn or onZoomOut when it
- * changes. MoveToNode is the scripted move: it always runs and leaves the state to UpdateState.
+ * differs from the node the camera is at. MoveToNode is the scripted move: it always runs and raises
+ * nothing itself; UpdateState sets the state explicitly.
  */
 using System;
 using DG.Tweening;
@@ -115,6 +116,8 @@ public class CameraControllerHouseView : View
 			return;
 		}
 
+		// A scripted move may have changed the node without the state.
+		_state = _currentNode != null ? StateOf(_currentNode) : _state;
 		UpdateState(StateOf(node));
 		MoveToNode(node, duration, onFinished);
 	}

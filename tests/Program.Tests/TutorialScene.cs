@@ -3,7 +3,7 @@
  * camera with its nodes and swipe control; the rooms workshop (below) and controlroom (above), each
  * tagged Room with one hidden-object location (the workshop's in a closet) and a staff character
  * with its AlertView, the workshop's also asking for items; the boss with the phone, the truck and
- * its driver, the tutorial house and search views with their hints, the zoom-out hint; and the
+ * its driver, the tutorial house and search views with their hints, the zoom-out hint and node; and the
  * transition cover of 10_PersistentUI and blank prefabs of the workshop's items.
  */
 using System.Collections.Generic;
@@ -17,7 +17,7 @@ public class TutorialScene
     public TutorialHiddenObjectView search;
     public Camera camera;
     public CameraNode first, second;
-    public GameObject asker, phone, zoomHint;
+    public GameObject asker, phone, zoomHint, zoomOut;
     public GameObject[] locations = new GameObject[2], staff = new GameObject[2];
     HiddenObjectLocationContainer closet;
 
@@ -133,6 +133,8 @@ public class TutorialScene
         var alerts = new[] { s.Room(0, "workshop", 0, true), s.Room(1, "controlroom", 6, secondLocation) };
         s.zoomHint = Hint("zoom hint");
         B<TutorialZoomOutButtonView>("ZoomOutButton", null, v => v.hintContainer = s.zoomHint);
+        var zoomOut = B<TouchableCameraNode>("ZoomOutNode", null, t => { t.cameraController = cameraController; t.cameraNode = overview; });
+        s.zoomOut = Trigger(zoomOut.transform, zoomOut.OnTouched);
 
         var bossFigure = Figure("boss", null, new Vector3(-2, 0, 0));
         var boss = bossFigure.gameObject.AddComponent<BossCharacterController>();

@@ -106,6 +106,15 @@ public class TutorialTests
     public void ZoomOutHintShowsOnTheFirstZoomInOnlyAndTheHouseButtonWaitsForTheSecondVisit()
     {
         TestGame.Start();
+        var s = TutorialScene.Build();
+        TestGame.Run(10.2f); // the intro's scripted zoom-in shows the hint
+        EngineHost.Tap(s.asker);
+        EngineHost.Tap(s.locations[0]);
+        EngineHost.Tap(s.asker); // the search for the second item frees the camera
+        EngineHost.Tap(s.zoomOut);
+        Assert.False(s.zoomHint.activeSelf);
+
+        TestGame.Start();
         TestGame.InScene("05_House");
         TestGame.Build<Camera>("Camera");
         var outNode = TutorialScene.Node("out", 0, 10, true);
