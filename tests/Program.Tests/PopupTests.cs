@@ -202,5 +202,10 @@ public class PopupTests
         Assert.False(fake.gameObject.activeSelf);
         Assert.Empty(TestGame.Get<UserState>().purchases.boughtPackages);
         TestGame.AssertNoErrors();
+
+        Screens.Build<HomeView>("04_Home").LeaveApplication(); // quitting writes the cleared PlayerPrefs
+        TestGame.Start(keepData: true);
+        TestGame.Run(0.1f);
+        Assert.True(TestGame.Logged("Creating new user"));
     }
 }

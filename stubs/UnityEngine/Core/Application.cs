@@ -1,4 +1,4 @@
-/* Stand-in for the Unity engine (UnityEngine): Application (language from the UI culture, OpenURL/Quit recorded for the host), SystemLanguage, RuntimePlatform. */
+/* Stand-in for the Unity engine (UnityEngine): Application (language from the UI culture, OpenURL/Quit recorded for the host, Quit writes PlayerPrefs), SystemLanguage, RuntimePlatform. */
 using System;
 using System.Globalization;
 using System.IO;
@@ -95,6 +95,7 @@ namespace UnityEngine
         public static void Quit()
         {
             EngineHost.QuitRequested = true;
+            PlayerPrefs.Save();
             Debug.Log("Application.Quit");
         }
     }

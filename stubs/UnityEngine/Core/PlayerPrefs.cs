@@ -1,4 +1,4 @@
-/* Stand-in for the Unity engine (UnityEngine): PlayerPrefs kept in memory and written by Save() to a file in Application.persistentDataPath. */
+/* Stand-in for the Unity engine (UnityEngine): PlayerPrefs kept in memory and written by Save() to a file in Application.persistentDataPath, also when the application quits or its process ends. */
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
@@ -10,6 +10,8 @@ namespace UnityEngine
     {
         static Dictionary<string, object> values;
         static string FilePath => Path.Combine(Application.persistentDataPath, "PlayerPrefs.json");
+
+        static PlayerPrefs() => System.AppDomain.CurrentDomain.ProcessExit += (sender, e) => Save();
 
         /// <summary>The keys, loaded from the saved file on first use.</summary>
         static Dictionary<string, object> Values
