@@ -284,6 +284,17 @@ public class HouseTests
         Hidden.itemHistory.Add("b");
         Config.amountItemsSpawnMin = 5; Config.amountItemsSpawnMax = 6;
         Assert.Equal(2, Draw().Length);
+
+        Start(); // the shipped data: each of three sets in a row is drawn from the free rooms' items outside the history
+        Dispatch(EventId.HO_SET_UP_AVAILABLE_ITEMS);
+        for (int set = 0; set < 3; set++)
+        {
+            Draw();
+            var recent = Hidden.itemHistory.ToList();
+            Assert.DoesNotContain(Hidden.currentItems, item => recent.Contains(item.id));
+            foreach (var item in Hidden.currentItems.ToList()) { Hidden.currentItem = item; Dispatch(EventId.HO_COLLECT_CURRENT_ITEM); }
+        }
+        AssertNoErrors();
     }
 
     [Fact]
@@ -304,7 +315,7 @@ public class HouseTests
             Assert.Empty(user.collections.Single().collectedItems);
         }
         Assert.Equal(3, user.GetCollectionUpgradeLevel("workshop"));
-        Assert.Equal(workshop.Concat(workshop), Hidden.itemHistory);
+        Assert.Equal(workshop.TakeLast(Config.itemHistoryLength), Hidden.itemHistory);
         Assert.Equal(3, LitJson.JsonMapper.ToObject<UserState>(PlayerPrefs.GetString(UserState.STORAGE_ID)).collections[0].upgradeLevel);
     }
 
