@@ -117,7 +117,10 @@ public class CameraControllerHouseView : View
 		}
 
 		// A scripted move may have changed the node without the state.
-		_state = _currentNode != null ? StateOf(_currentNode) : _state;
+		if (_currentNode != null)
+		{
+			_state = StateOf(_currentNode);
+		}
 		UpdateState(StateOf(node));
 		MoveToNode(node, duration, onFinished);
 	}
