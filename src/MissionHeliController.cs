@@ -116,6 +116,7 @@ public class MissionHeliController : UnityEngine.MonoBehaviour
             }).SetEase(DG.Tweening.Ease.InOutQuad);
         });
         Singleton.Get<AudioService>().StopLoop(AudioId.HelicopterAccelerate);
+        Singleton.Get<AudioService>().StopLoop(this.GetAlarmAudioId());
     }
 
     public void StartMission()

@@ -169,9 +169,11 @@ public class MissionTests
             scene.TouchAt(scene.vehicleTouch.transform.position);
             TestGame.Run(0.5f);
             Assert.True(Screens.Playing(boatFire != null ? AudioId.BoatAlarmEU : AudioId.HelicopterAlarmEU));
-            EngineHost.TouchUp();
+            if (boatFire != null) EngineHost.TouchUp();
             scene.Arrive();
+            EngineHost.TouchUp();
             TestGame.Run(5f);
+            Assert.False(Screens.Playing(boatFire != null ? AudioId.BoatAlarmEU : AudioId.HelicopterAlarmEU));
             var fires = boatFire != null ? boatFire.fires : heliFire.fires;
             scene.TouchAt(fires[0].transform.position);
             TestGame.Run(Config.boatFireFightDuration + 0.1f);
