@@ -86,7 +86,7 @@ public class MissionBoatController : MonoBehaviour
 		// we need to stop instantly, so adjust the duration to the current speed value for quick breaking
 		if( speed == Speed.Zero )
 		{
-			float ratio = ( fastSpeed / wheelJoints[ 0 ].motor.motorSpeed );
+			float ratio = ( wheelJoints[ 0 ].motor.motorSpeed / fastSpeed );
 			changeSpeedDuration *= ratio * ratio;
 		}
 		_speedTween = DOTween.To(() => wheelJoints[0].motor.motorSpeed, x => SetMotorSpeed(x), newSpeedValue, changeSpeedDuration).SetEase(Ease.Linear);

@@ -72,7 +72,7 @@ public class TruckController : MonoBehaviour
         var durationFactor = CHANGE_SPEED_DURATION;
         if (speed == Speed.Zero)
         {
-            var speedFactor = fastSpeed / wheelJoints[0].motor.motorSpeed;
+            var speedFactor = wheelJoints[0].motor.motorSpeed / fastSpeed;
             durationFactor *= speedFactor * speedFactor;
         }
 

@@ -174,6 +174,7 @@ public class MissionTests
             EngineHost.TouchUp();
             TestGame.Run(5f);
             Assert.False(Screens.Playing(boatFire != null ? AudioId.BoatAlarmEU : AudioId.HelicopterAlarmEU));
+            if (boatFire != null) Assert.Equal(0f, scene.boat.wheelJoints[0].motor.motorSpeed);
             var fires = boatFire != null ? boatFire.fires : heliFire.fires;
             scene.TouchAt(fires[0].transform.position);
             TestGame.Run(Config.boatFireFightDuration + 0.1f);
