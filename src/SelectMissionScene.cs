@@ -20,7 +20,7 @@ public class SelectMissionScene : EventCommand
 
     public override void Execute()
     {
-		List<string> validSceneIds = configuration.mission.idMissionSceneMap.Keys.ToList().FindAll(obj => configuration.mission.idMissionSceneMap[obj].unlocked && mission.nextVehicle == MissionVehicleId.None || configuration.mission.idMissionSceneMap[obj].vehicle == mission.nextVehicle);
+		List<string> validSceneIds = configuration.mission.idMissionSceneMap.Keys.ToList().FindAll(obj => configuration.mission.idMissionSceneMap[obj].unlocked && mission.nextVehicle == MissionVehicleId.None || mission.nextVehicle != MissionVehicleId.None && configuration.mission.idMissionSceneMap[obj].vehicle == mission.nextVehicle);
 		if (validSceneIds.Count == 0)
 		{
 			Debug.LogError ("[SelectMissionScene] Unable to select scene. No matching unlocked or vehicle scenes available.");

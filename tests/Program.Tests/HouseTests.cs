@@ -326,6 +326,7 @@ public class HouseTests
         var mission = Get<Mission>();
         var scenes = Get<Configuration>().mission.idMissionSceneMap;
         string Select() { Dispatch(EventId.MISSION_SELECT_SCENE); return mission.selectedScene.id; }
+        scenes["parade"] = new Configuration.Mission.MissionScene { id = "parade", name = "Mission_Parade", vehicle = None };
         var picks = Enumerable.Range(0, 4).Select(_ => Select()).ToList();
         Assert.Equal(4, picks.Distinct().Count());
         Assert.All(picks, id => Assert.True(scenes[id].unlocked));
