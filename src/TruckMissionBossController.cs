@@ -37,9 +37,8 @@ public class TruckMissionBossController : MonoBehaviour {
     }
 
     private void ShoutInMegaphone() {
-        skeletonAnimation.state.AddAnimation(SPINE_DEFAULT_TRACK, "megaphone-pull", false, 0);
+        skeletonAnimation.state.AddAnimation(SPINE_DEFAULT_TRACK, "megaphone-pull", false, 0).Complete += _ => StartCoroutine(YellInMegaphoneLoop());
         _shouldYell = true;
-        StartCoroutine(YellInMegaphoneLoop());
     }
 
     private IEnumerator YellInMegaphoneLoop() {

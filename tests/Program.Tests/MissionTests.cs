@@ -103,9 +103,12 @@ public class MissionTests
         Start();
         FireMissionLocation fire = null;
         var scene = Load(MissionVehicleId.Truck, s => fire = s.Fire("house"));
+        var bossPlayed = new List<string>();
+        fire.characters.boss.skeletonAnimation.state.Complete += entry => bossPlayed.Add(entry.Animation.Name);
         scene.Arrive();
         Assert.True(Screens.Playing(AudioId.FireBurning));
         TestGame.Run(11f);
+        Assert.Contains(bossPlayed.SkipWhile(name => name != "megaphone-pull").Skip(1), name => name == "megaphone-yell" || name == "megaphone-growl");
         Near(-10f, Angle(scene.truck.fixedLadder.transform));
         Assert.Equal("shoot-water", Animation(fire.characters.staffLead.spineCharacterController.skeletonAnimation));
         Assert.True(scene.hose.container.activeSelf);
