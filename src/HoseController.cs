@@ -53,7 +53,7 @@ public class HoseController : MonoBehaviour {
   }
 
   private void Update() {
-    if (_shouldFollow && follower.position.x != 0 || follower.position.x != 0) {
+    if (_shouldFollow && (follower.position.x != 0 || follower.position.y != 0)) {
       float speed = interpolation.GetValue(follower.position.x, follower.position.y, 0);
       float angle = interpolation.GetValue(follower.position.x, follower.position.y, 1);
 
