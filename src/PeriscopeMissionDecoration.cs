@@ -19,7 +19,7 @@ public class PeriscopeMissionDecoration : MonoBehaviour
                 .SetEase(Ease.InOutQuad));
         sequence.AppendInterval(idleDuration);
         sequence.Append(
-            transform.DOLocalMoveY(localPosition.y - yOffset, movementDuration, false)
+            transform.DOLocalMoveY(localPosition.y, movementDuration, false)
                 .SetEase(Ease.InOutQuad));
         sequence.SetLoops(-1, LoopType.Restart);
     }

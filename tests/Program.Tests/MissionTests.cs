@@ -210,12 +210,15 @@ public class MissionTests
         water.targetFollower.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(20, 20);
         water.pool = MissionScene.Make<PrefabInstancePool>("Droplets", root);
         water.pool.prefab = MissionScene.Prefab("Droplet", go => go.AddComponent<WaterParticle>());
+        var periscope = MissionScene.Make<PeriscopeMissionDecoration>("Periscope", root);
+        periscope.yOffset = periscope.movementDuration = 1f;
         scene.Wake();
 
         EngineHost.Collide(scene.wheel, puddle.gameObject, true);
         GameObject splash = puddle.transform.GetChild(0).gameObject;
         Assert.True(splash.activeSelf);
         TestGame.Run(1.6f);
+        Assert.InRange(periscope.transform.localPosition.y, -1f, 0f);
         Assert.False(splash.activeSelf);
         Assert.Equal(puddle.pool.transform, splash.transform.parent);
         EngineHost.Collide(scene.wheel, puddle.gameObject, true);
