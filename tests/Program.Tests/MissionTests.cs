@@ -124,7 +124,7 @@ public class MissionTests
         Assert.True(scene.finished.content.activeSelf);
         TestGame.Run(4f);
         Assert.Equal("megaphone-happy", Animation(fire.characters.boss.skeletonAnimation));
-        Assert.All(fire.characters.staffRoot.GetComponentsInChildren<FireMissionStaffController>(), s => Assert.False(float.IsNaN(s.transform.position.x)));
+        Assert.All(fire.characters.staffRoot.GetComponentsInChildren<FireMissionStaffController>(), s => Assert.False(float.IsNaN(s.characterContainer.transform.position.x)));
         TestGame.AssertNoErrors();
     }
 
