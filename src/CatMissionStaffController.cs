@@ -103,7 +103,7 @@ public class CatMissionStaffController : MonoBehaviour
             .AppendCallback(GetSetSpineStateCallback(CharacterSpineController.State.Run,
                 AnimationUtils.GetDirection(groundPosition.x, backPosition.x)))
             .Append(characterContainer.transform.DOMove(backPosition,
-                AnimationUtils.GetDuration(characterContainer.transform.position.x, cornerPosition.x, 10f, 0.2f))
+                AnimationUtils.GetDuration(characterContainer.transform.position.x, backPosition.x, 10f, 0.2f))
                 .SetEase(Ease.Linear));
         
         // Walk up ladder

@@ -39,7 +39,7 @@ public class FireMissionStaffController : MonoBehaviour {
     seq.AppendCallback(GetSetSpineStateCallback(CharacterSpineController.State.Run,
                                                 AnimationUtils.GetDirection(ground.x, back.x)));
     seq.Append(characterContainer.transform
-                 .DOMove(back, AnimationUtils.GetDuration(characterContainer.transform.position.x, corner.x, 10))
+                 .DOMove(back, AnimationUtils.GetDuration(characterContainer.transform.position.x, back.x, 10))
                  .SetEase(Ease.Linear));
     seq.AppendCallback(GetSetSpineStateCallback(CharacterSpineController.State.Climb,
                                                 CharacterSpineController.Direction.Left));
