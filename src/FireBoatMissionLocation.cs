@@ -29,7 +29,7 @@ public class FireBoatMissionLocation : MissionLocation
 		for( int i = 0; i < fires.Length; i++ )
 			fireInds.Add( i );
 		fireInds.Shuffle();
-		int numActiveFires = UnityEngine.Random.Range( amountFiresActiveMin, System.Math.Min( amountFiresActiveMax, fires.Length ) );
+		int numActiveFires = UnityEngine.Random.Range( amountFiresActiveMin, System.Math.Min( amountFiresActiveMax, fires.Length ) + 1 );
 		fireInds = fireInds.GetRange( 0, numActiveFires );
 
 		for( int i = 0; i < fires.Length; i++ )

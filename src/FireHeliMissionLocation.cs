@@ -29,7 +29,7 @@ public class FireHeliMissionLocation : MissionLocation {
 
     fireIndices.Shuffle();
 
-    int amountOfFires = UnityEngine.Random.Range(amountFiresActiveMin, Math.Min(amountFiresActiveMax, fires.Length));
+    int amountOfFires = UnityEngine.Random.Range(amountFiresActiveMin, Math.Min(amountFiresActiveMax, fires.Length) + 1);
     fireIndices = fireIndices.GetRange(0, amountOfFires);
 
     for (int i = 0; i < fires.Length; i++) {
