@@ -30,12 +30,12 @@ public class CatMissionCharacterController : MonoBehaviour
 
     public void SetUpCharacters(List<CharacterSkinData> skinData, string catSkin)
     {
-        // Staff from an earlier setup are hidden and their controller components destroyed before
+        // Staff from an earlier setup are hidden and their objects destroyed before
         // the list is cleared, so repeated setups start from an empty list.
         foreach (var controller in _staff)
         {
             controller.gameObject.SetActive(false);
-            Destroy(controller);
+            Destroy(controller.gameObject);
         }
         _staff.Clear();
         

@@ -22,7 +22,7 @@ public class FireMissionCharacterController : MonoBehaviour {
   public void SetUpCharacters(List<CharacterSkinData> skinData) {
     foreach (FireMissionStaffController staff in _staff) {
       staff.gameObject.SetActive(false);
-      GameObject.Destroy(staff);
+      GameObject.Destroy(staff.gameObject);
     }
 
     _staff.Clear();
