@@ -74,6 +74,7 @@ public class MissionHeliController : UnityEngine.MonoBehaviour
     {
         UnityEngine.Vector3 localPosition = this.hooverContainer.transform.localPosition;
         localPosition.y = -0.5f * this.hooverDistance;
+        this.hooverContainer.transform.localPosition = localPosition;
         this._hoverSequence = DG.Tweening.DOTween.Sequence();
         this._hoverSequence.Append(this.hooverContainer.transform.DOLocalMoveY(0.5f * this.hooverDistance, 1.5f, false).SetEase(DG.Tweening.Ease.InOutSine));
         this._hoverSequence.SetLoops(-1, DG.Tweening.LoopType.Yoyo);
