@@ -46,6 +46,8 @@ public class MissionView : View
 
     private AspectRatioWidthScaler _cameraWidthScaler;
 
+    private Coroutine _timer;
+
     public event Action onStart
     {
         add
@@ -158,12 +160,12 @@ public class MissionView : View
 
     public void StartTimer(float duration)
     {
-        base.StartCoroutine(this.Timer(duration));
+        this._timer = base.StartCoroutine(this.Timer(duration));
     }
 
     public void ClearTimer()
     {
-        base.StopCoroutine("Timer");
+        base.StopCoroutine(this._timer);
     }
 
     private IEnumerator Timer(float duration)
