@@ -484,10 +484,12 @@ public class CreditsView : strange.extensions.mediation.impl.View
     /// <summary>
     /// Returns to settings. The settings scene is loaded additively before the credits scene is
     /// unloaded. Once unloading has finished, assets that are no longer referenced are released
-    /// with Resources.UnloadUnusedAssets.
+    /// with Resources.UnloadUnusedAssets. The running sequence is killed first, so that none of
+    /// its callbacks touches the characters of the unloaded scene.
     /// </summary>
     public void OnBack()
     {
+        sequence.Kill();
         Singleton.Get<AudioService>().PlayEffect(AudioId.UIButtonClickedStandard);
         SceneManager.LoadSceneAsync("08_Settings", LoadSceneMode.Additive);
         AsyncOperation unloading = SceneManager.UnloadSceneAsync("09_Credits");

@@ -315,6 +315,7 @@ public class ScreensTests
         Assert.Equal(3, rigs.Count);
         Back();
         Assert.Equal((1, 0), (Screens.Loaded("08_Settings"), Screens.Loaded("09_Credits")));
+        TestGame.Run(10f);
         TestGame.AssertNoErrors();
     }
 
