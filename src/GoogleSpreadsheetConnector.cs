@@ -39,8 +39,8 @@ public class GoogleSpreadsheetConnector
     private string currentStatus; //For use in debug to track the web services current state
     private JsonData[] ssObjects;  //Rows of the spreadsheet
     /// <summary>
-    /// Set by Connect and cleared by GetData on every normal return. While it is true, Connect
-    /// returns without fetching.
+    /// Set by Connect and cleared by GetData on every normal return, and by Connect when GetData
+    /// throws. While it is true, Connect returns without fetching.
     /// </summary>
     private bool updating; //True if we're currently retrieving data
 
@@ -87,8 +87,16 @@ public class GoogleSpreadsheetConnector
         updating = true;
 
         // GetData runs synchronously on this thread, so the getters can read the result fields
-        // right after Connect returns.
-        GetData();
+        // right after Connect returns. When the request throws (a timeout, an HTTP error, a lost
+        // network), the flag is cleared here as well, so that later fetches still run.
+        try
+        {
+            GetData();
+        }
+        finally
+        {
+            updating = false;
+        }
         
     }
 

@@ -15,6 +15,7 @@ public class SpreadsheetTests : IDisposable
     readonly StringWriter log = new StringWriter();
     readonly GoogleSpreadsheetConnector connector = new GoogleSpreadsheetConnector { password = "secret" };
     string reply = Rows;
+    int status = 200;
 
     /// A local web service on a free port of 127.0.0.1 that answers every request with the current reply.
     public SpreadsheetTests()
@@ -35,6 +36,7 @@ public class SpreadsheetTests : IDisposable
                     var context = listener.GetContext();
                     lock (queries) queries.Add(context.Request.Url.Query);
                     byte[] body = Encoding.UTF8.GetBytes(reply);
+                    context.Response.StatusCode = status;
                     context.Response.OutputStream.Write(body, 0, body.Length);
                     context.Response.Close();
                 }
@@ -76,5 +78,10 @@ public class SpreadsheetTests : IDisposable
         reply = "[]";
         Assert.Empty(connector.GetSpreadsheetDataAsJson("vehicles", "sheet1"));
         Assert.Equal(6, queries.Count);
+
+        status = 500;
+        Assert.Throws<WebException>(() => connector.GetSpreadsheetDataAsJson("vehicles", "sheet1"));
+        (status, reply) = (200, Rows);
+        Assert.Equal(2, connector.GetSpreadsheetDataAsJson("vehicles", "sheet1").Length);
     }
 }
