@@ -38,8 +38,11 @@ public class IAPPopupView : View
 		restoreButton.gameObject.SetActive(false);
 		error.gameObject.SetActive(false);
 
+        // Init runs again on each Show and restore: the handler is taken off first, so that it is
+        // subscribed once and OnDestroy removes it.
         foreach (var view in packageViews)
         {
+            view.onPurchase -= OnBuyPackage;
             view.onPurchase += OnBuyPackage;
         }
 	}

@@ -83,6 +83,11 @@ public class ShopTests
         Assert.False(Pack(PurchasePackages.BOAT_PACK).button.gameObject.activeSelf);
         Assert.Equal(Product.PlaceholderPrice, Pack(PurchasePackages.HELICOPTER_PACK).priceText.text);
         Assert.False(Pack(PurchasePackages.HELICOPTER_PACK).checkmark.activeSelf);
+        Object.Destroy(shop.gameObject);
+        TestGame.Run(0.1f);
+        gate.container.SetActive(false);
+        Pack(PurchasePackages.HELICOPTER_PACK).OnTouch();
+        Assert.False(gate.container.activeSelf);
         TestGame.AssertNoErrors();
     }
 
