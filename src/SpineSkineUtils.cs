@@ -21,7 +21,8 @@ public static class SpineSkineUtils
         Skin helmetSkin;
 
         backgroundSkin = skeletonAnimation.skeleton.data.FindSkin(GetBossSkin(data.region));
-        baseSkin = backgroundSkin;
+        baseSkin = new Skin(backgroundSkin.Name);
+        MergeSkins(backgroundSkin, baseSkin);
 
         // uniform
         commonSkin = skeletonAnimation.skeleton.data.FindSkin(GetUniformId(data.uniform));
@@ -57,7 +58,8 @@ public static class SpineSkineUtils
         Skin genderSkin;
 
         backgroundSkin = skeletonAnimation.skeleton.data.FindSkin(GetBossSkin(data.region));
-        baseSkin = backgroundSkin;
+        baseSkin = new Skin(backgroundSkin.Name);
+        MergeSkins(backgroundSkin, baseSkin);
 
         // uniform
         commonSkin = skeletonAnimation.skeleton.data.FindSkin(GetUniformId(data.uniform));
@@ -91,7 +93,8 @@ public static class SpineSkineUtils
         Skin helmetSkin;
 
         // base
-        baseSkin = skeleton.data.FindSkin(data.character);
+        baseSkin = new Skin(data.character);
+        MergeSkins(skeleton.data.FindSkin(data.character), baseSkin);
 
         // uniform
         commonSkin = skeleton.data.FindSkin(GetUniformId(data.uniform));
@@ -118,7 +121,8 @@ public static class SpineSkineUtils
         Skin genderSkin;
 
         // base
-        baseSkin = skeletonAnimation.skeleton.data.FindSkin(baseSkinId);
+        baseSkin = new Skin(baseSkinId);
+        MergeSkins(skeletonAnimation.skeleton.data.FindSkin(baseSkinId), baseSkin);
 
         // uniform
         commonSkin = skeletonAnimation.skeleton.data.FindSkin(GetUniformId(data.uniform));
@@ -139,7 +143,8 @@ public static class SpineSkineUtils
 
         // backgroundSkin
         backgroundSkin = skeletonAnimation.skeleton.data.FindSkin(GetBossSkin(data.region));
-        baseSkin = backgroundSkin;
+        baseSkin = new Skin(backgroundSkin.Name);
+        MergeSkins(backgroundSkin, baseSkin);
 
         // uniform
         commonSkin = skeletonAnimation.skeleton.data.FindSkin(GetUniformId(data.uniform));
@@ -148,6 +153,8 @@ public static class SpineSkineUtils
         skeletonAnimation.skeleton.SetSkin(baseSkin);
     }
 
+    // Each setter merges into a new skin: the skins found in the data are shared by every skeleton
+    // of that data, so they stay as they are.
     private static void MergeSkins(Skin skin, Skin merged)
     {
         foreach (KeyValuePair<Skin.AttachmentKeyTuple, Attachment> entry in skin.Attachments)

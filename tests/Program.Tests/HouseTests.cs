@@ -216,11 +216,18 @@ public class HouseTests
         Assert.Equal(AudioId.MusicHouse02, House.currentBackgroundMusic);
         Assert.True(Screens.Playing(AudioId.MusicHouse02));
 
-        var staff = scene.rooms["workshop"].staff.spineCharacterController.skeletonAnimation.skeleton;
-        Assert.Equal("figure2", staff.Skin.Name);
-        Get<UserState>().collections.Add(new UserState.Collection { id = "workshop", upgradeLevel = 2 });
+        var staff = scene.rooms["workshop"].staff.spineCharacterController.skeletonAnimation;
+        Assert.Equal("figure2", staff.skeleton.Skin.Name);
+        var silver = new Spine.Skin.AttachmentKeyTuple(0, "silver");
+        staff.skeleton.Data.FindSkin("helmet-silver").Attachments[silver] = new Spine.Attachment();
+        var workshop = new UserState.Collection { id = "workshop", upgradeLevel = 2 };
+        Get<UserState>().collections.Add(workshop);
         Dispatch(EventId.HOUSE_UPDATE_STAFF_SKIN);
         Assert.True(Logged("helmetId=Silver for roomId=workshop"));
+        Assert.Contains(silver, staff.skeleton.Skin.Attachments.Keys);
+        workshop.upgradeLevel = 3;
+        Dispatch(EventId.HOUSE_UPDATE_STAFF_SKIN);
+        Assert.DoesNotContain(silver, staff.skeleton.Skin.Attachments.Keys);
 
         var cat = scene.cats.cats.Single(c => c.gameObject.activeSelf);
         Assert.Equal("cat-ginger", cat.GetComponent<SkeletonAnimation>().skeleton.Skin.Name);

@@ -66,7 +66,10 @@ public class MissionTests
         TestGame.Get<UserState>().purchases.unlockedIds.Add("helipad");
         TestGame.Dispatch(EventId.PURCHASE_UNLOCK_PURCHASES);
         FireMissionLocation fire = null;
-        var scene = Load(MissionVehicleId.Truck, s => fire = s.Fire("house"));
+        var art = new Spine.Unity.SkeletonDataAsset();
+        art.GetSkeletonData(true).FindSkin("figure-big1").Attachments[new Spine.Skin.AttachmentKeyTuple(0, "body")] = new Spine.Attachment();
+        var scene = Load(MissionVehicleId.Truck, s => (fire = s.Fire("house")).characters.boss.skeletonAnimation.skeletonDataAsset = s.truck.spineController.skeletonAnimation.skeletonDataAsset = art);
+        Assert.Empty(fire.characters.boss.skeletonAnimation.skeleton.Skin.Attachments);
         Assert.Equal(new[] { "figure2", "figure4", "figure1" },
             fire.characters.GetComponentsInChildren<FireMissionStaffController>(true).Select(staff => staff.spineCharacterController.skeletonAnimation.skeleton.Skin.Name));
         Assert.Equal("figure-boss2", fire.characters.boss.skeletonAnimation.skeleton.Skin.Name);
