@@ -7,7 +7,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 public class UIState {
-	public event Action onPopupStatusChanged;
+	public event Action onPopupStatusChanged = () => {};
 
 	public Action continueAction;
 	public string currentScene;

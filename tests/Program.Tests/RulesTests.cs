@@ -61,6 +61,7 @@ public class RulesTests
     [Fact]
     public void UIStateBackActionsPopNewestFirstAndPopupsNeverCountBelowZero()
     {
+        new UIState().AddActivePopup();
         var ui = new UIState();
         int changes = 0;
         ui.onPopupStatusChanged += () => changes++;
