@@ -47,7 +47,8 @@ public class SimpleSlider:MonoBehaviour{
 	}
 
 	void UpdateImages(){
-		float pos=(-barHeight)+ barHeight*(val/range);
+		range = max - min;
+		float pos=(-barHeight)+ barHeight*((val - min)/range);
 		mask.transform.DOLocalMoveY (pos, 0.5f ).SetEase (Ease.OutSine);
 
 	}

@@ -83,6 +83,18 @@ public class RulesTests
     }
 
     [Fact]
+    public void SliderBarFollowsTheValueInARangeSetAfterStart()
+    {
+        TestGame.Start();
+        var slider = TestGame.Build<SimpleSlider>("Slider", s => { s.mask = new GameObject("Mask"); s.barHeight = 4; });
+        TestGame.Run(0.1f);
+        slider.max = 4;
+        slider.val = 2;
+        TestGame.Run(0.6f);
+        Assert.Equal(-2f, slider.mask.transform.localPosition.y, 3);
+    }
+
+    [Fact]
     public void LanguageFallsBackToEnglishAndMissingTextIsEmpty()
     {
         Language.Instance().InjectLanguage("nl", new Dictionary<string, string> { ["hi"] = "Hallo ${name}", ["blank"] = "" });
