@@ -121,12 +121,14 @@ public class RateUsMediator : UIScreenMediator
 			return;
 		}
 		
+		_acceptingInput = false;
 		rateUsView.IfSuccededAgeVerificationExecute(delegate
 			{
 				Application.OpenURL("market://details?id=" + Application.identifier);
 				rateUsView.HideCurrentActive(() => Hide());
 			}, delegate
 			{
+				_acceptingInput = true;
 			});
 	}
 
@@ -148,6 +150,7 @@ public class RateUsMediator : UIScreenMediator
 			return;
 		}
 
+		_acceptingInput = false;
 		rateUsView.IfSuccededAgeVerificationExecute(delegate
 			{
 				Application.OpenURL(SUPPORT_URL);
