@@ -5,6 +5,8 @@ public class TutorialFingerSwipeView : MonoBehaviour
 {
    public TrailRenderer trail;
 
+   private Sequence sequence;
+
    private void Awake()
    {
        trail.sortingLayerName = "Overlay";
@@ -13,9 +15,14 @@ public class TutorialFingerSwipeView : MonoBehaviour
        var position = transform.localPosition;
        position.y = 2f;
        transform.localPosition = position;
-       var sequence = DOTween.Sequence();
+       sequence = DOTween.Sequence();
        sequence.Append(transform.DOLocalMoveY(-2f, 0.5f).SetEase(Ease.InOutQuad));
        sequence.AppendInterval(1.5f);
        sequence.SetLoops(-1);
+   }
+
+   private void OnDestroy()
+   {
+       sequence.Kill();
    }
 }
