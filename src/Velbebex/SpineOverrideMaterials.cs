@@ -72,7 +72,8 @@ namespace Velbebex
             {
                 _atlasOverrides[i] = new AtlasMaterialOverride();
                 _atlasOverrides[i].OriginalMaterials = (Material[])skeletonData.atlasAssets[i].materials.Clone();
-                _atlasOverrides[i].OverrideMaterials = new Material[skeletonData.atlasAssets[i].materials.Length];
+                // Starts as the originals, so a slot not yet overridden keeps its material.
+                _atlasOverrides[i].OverrideMaterials = (Material[])skeletonData.atlasAssets[i].materials.Clone();
             }
         }
     }
