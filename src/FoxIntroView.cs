@@ -40,6 +40,8 @@ public class FoxIntroView : View
     private void LoadHome()
     {
         gameIntroLoading.allowSceneActivation = true;
+        // Start and skip may both get here: only one check may unload the scene.
+        StopAllCoroutines();
         StartCoroutine(CheckProgress());
     }
 

@@ -33,6 +33,8 @@ public class GameIntroView : View
     private void LoadHome()
     {
         homeLoading.allowSceneActivation = true;
+        // Skip and the timer may both get here: only one check may unload the scene.
+        StopAllCoroutines();
         StartCoroutine(CheckProgress());
     }
 
