@@ -19,7 +19,7 @@ public class LanguageHelper
                 result = "eu";
                 break;
             case SystemLanguage.Belarusian:
-                result = "by";
+                result = "be";
                 break;
             case SystemLanguage.Bulgarian:
                 result = "bg";
