@@ -61,6 +61,7 @@ public class RulesTests
     [Fact]
     public void UIStateBackActionsPopNewestFirstAndPopupsNeverCountBelowZero()
     {
+        new UIState().AddActivePopup();
         var ui = new UIState();
         int changes = 0;
         ui.onPopupStatusChanged += () => changes++;
@@ -79,6 +80,18 @@ public class RulesTests
         ui.RemoveActivePopup();
         Assert.False(ui.popupActive);
         Assert.Equal(3, changes);
+    }
+
+    [Fact]
+    public void SliderBarFollowsTheValueInARangeSetAfterStart()
+    {
+        TestGame.Start();
+        var slider = TestGame.Build<SimpleSlider>("Slider", s => { s.mask = new GameObject("Mask"); s.barHeight = 4; });
+        TestGame.Run(0.1f);
+        slider.max = 4;
+        slider.val = 2;
+        TestGame.Run(0.6f);
+        Assert.Equal(-2f, slider.mask.transform.localPosition.y, 3);
     }
 
     [Fact]
