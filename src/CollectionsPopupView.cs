@@ -117,8 +117,8 @@ public class CollectionsPopupView : View
         }
         else
         {
-            // Without a highlight, the popup opens on the room at index 1 rather than index 0.
-            _currentRoomId = 1;
+            // Without a highlight, the popup opens on the first room.
+            _currentRoomId = 0;
             InitContent();
         }
     }

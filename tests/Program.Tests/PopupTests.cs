@@ -64,9 +64,9 @@ public class PopupTests
         Screens.Build<HomeView>("04_Home").OnRewards();
         Assert.True(view.content.activeSelf);
         Assert.True(uiState.popupActive);
-        Assert.Equal(new[] { "headset", "radio", "map" }, Shown(view));
-        Assert.Equal("figure4", view.staffGuy.Skeleton.Skin.Name);
-        foreach (var (right, room) in new[] { (true, "wrench"), (true, "headset"), (false, "wrench"), (false, "headset") })
+        Assert.Equal(new[] { "wrench", "toolbox", "tire" }, Shown(view));
+        Assert.Equal("figure2", view.staffGuy.Skeleton.Skin.Name);
+        foreach (var (right, room) in new[] { (true, "headset"), (true, "wrench"), (false, "headset"), (false, "wrench") })
         {
             if (right) view.OnArrowRight(); else view.OnArrowLeft();
             TestGame.Run(1f);
@@ -111,11 +111,11 @@ public class PopupTests
         user.collections.Add(new UserState.Collection { id = "controlroom", upgradeLevel = 2, collectedItems = { "headset" } });
 
         TestGame.Dispatch(EventId.OPEN_COLLECTION_POPUP);
-        Assert.Equal(new[] { "headset+", "radio", "map" }, Shown(view));
-        Assert.Equal(new[] { true, true, false, true, false }, Badges(view));
+        Assert.Equal(new[] { true, true, true, true, true }, Badges(view));
         view.OnArrowLeft();
         TestGame.Run(7f);
-        Assert.Equal(new[] { true, true, true, true, true }, Badges(view));
+        Assert.Equal(new[] { "headset+", "radio", "map" }, Shown(view));
+        Assert.Equal(new[] { true, true, false, true, false }, Badges(view));
         view.OnClose();
 
         Find("radio", "controlroom");
