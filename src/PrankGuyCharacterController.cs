@@ -44,7 +44,8 @@ public class PrankGuyCharacterController : MonoBehaviour
     {
         skeletonAnimation.Initialize(true);
         Skin baseSkin = skeletonAnimation.skeleton.data.FindSkin(GetBaseSkin(data.region));
-        Skin skin = baseSkin;
+        Skin skin = new Skin(baseSkin.Name);
+        MergeSkins(baseSkin, skin);
         
         Skin uniformSkin = skeletonAnimation.skeleton.data.FindSkin(GetUniformSkinId(data.uniform));
         MergeSkins(uniformSkin, skin);

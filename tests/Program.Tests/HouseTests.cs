@@ -225,6 +225,11 @@ public class HouseTests
         var cat = scene.cats.cats.Single(c => c.gameObject.activeSelf);
         Assert.Equal("cat-ginger", cat.GetComponent<SkeletonAnimation>().skeleton.Skin.Name);
 
+        var prankSpine = scene.prankGuy.skeletonAnimation; // a uniform's parts stay out of the shared base skin
+        prankSpine.skeleton.data.FindSkin("uniform1").Attachments[new Spine.Skin.AttachmentKeyTuple(0, "coat")] = new Spine.Attachment();
+        foreach (var uniform in new[] { CharacterUniformId.Uniform1, CharacterUniformId.Uniform2 }) scene.prankGuy.SetSkin(new CharacterSkinData { uniform = uniform });
+        Assert.Empty(prankSpine.skeleton.Skin.Attachments);
+
         Run(12.1f);
         Assert.True(scene.prankGuy.container.activeSelf);
         Tap(scene.prankGuy.container);
