@@ -17,6 +17,7 @@ public class HiddenObjectView : View
         Debug.Log("[HiddenObjectView::SetUpRooms] Setting up rooms");
 
         ClearLocations();
+        ClearRooms();
         
         var gameObjects = GameObject.FindGameObjectsWithTag("Room");
         var id = 0;
@@ -27,10 +28,10 @@ public class HiddenObjectView : View
         {
             var roomController = go.GetComponent<HiddenObjectRoomController>();
             var roomId = go.GetComponent<RoomId>().id;
-            roomController.onSearchStarted += OnSearchStarted;
             
             if (RoomIsUnlocked(roomData, roomId))
             {
+                roomController.onSearchStarted += OnSearchStarted;
                 foreach (var loc in roomController.locations)
                 {
                     locations.Add(loc);

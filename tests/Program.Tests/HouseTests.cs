@@ -77,6 +77,11 @@ public class HouseTests
         Run(1.1f);
         Assert.Equal("100", Shown("livingroom"));
         Assert.Empty(House.roomsToUnveil);
+
+        var started = Screens.Heard(EventId.HO_SEARCH_STARTED); // rooms set up again still start one search a tap
+        UnityEngine.Object.FindObjectOfType<HiddenObjectView>().SetUpRooms(Config.rooms);
+        Tap(scene.rooms[Hidden.currentItem.roomId].asker);
+        Assert.Single(started);
         AssertNoErrors();
     }
 
