@@ -81,7 +81,7 @@ public class VehicleIdleTouchDecoration : MonoBehaviour
         Reset();
     }
     
-    private void Destroy()
+    private void OnDestroy()
     {
         StopAllCoroutines();
         Reset();
