@@ -121,6 +121,7 @@ public class GhostItemAskerController : ItemAskerController
         {
             StopAllCoroutines();
             askForItemContainer.gameObject.SetActive(false);
+            Singleton.Get<AudioService>().StopLoop(AudioId.StaffAskForItem);
         }
 
         _state = State.Inactive;

@@ -400,6 +400,13 @@ public class HouseTests
         InState(State.AlertAnsweringPhone);
         Run(0.1f);
         Assert.Equal(0, scene.rooms[Hidden.currentItem.roomId].asker.itemContainer.transform.childCount);
+
+        var ghost = Build<GhostItemAskerController>("Ghost", g => { Screens.Fill(g); g.movementNodes = new[] { g.gameObject.AddComponent<CharacterMovementPosition>() }; });
+        ghost.AskForItem(((GameObject)UnityEngine.Object.Instantiate(Resources.Load(HiddenObjectItem.GetResourcePath("wrench")))).GetComponent<HiddenObjectItem>());
+        ghost.OnClick();
+        Assert.True(Screens.Playing(AudioId.StaffAskForItem));
+        ghost.Clear(); // cleared while it asks, as the phone is answered
+        Assert.False(Screens.Playing(AudioId.StaffAskForItem));
         AssertNoErrors();
     }
 
