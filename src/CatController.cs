@@ -67,6 +67,10 @@ public class CatController : MonoBehaviour
     /// request is still pending.
     /// </summary>
     private IdleState _idleState;
+    /// <summary>
+    /// The running idle walk, which Rescue kills before its jump.
+    /// </summary>
+    private Sequence _movementSequence;
 
     private void OnEnable()
     {
@@ -132,7 +136,7 @@ public class CatController : MonoBehaviour
                 break;
         }
 
-        _idleState = _targetIdleState;
+        _idleState = _targetIdleState = newState;
     }
 
     /// <summary>
@@ -143,6 +147,7 @@ public class CatController : MonoBehaviour
         // Setting Rescue makes any running idle loop exit at its next check instead of overriding
         // the jump animation.
         _state = State.Rescue;
+        _movementSequence.Kill();
         
         // Steps run strictly in order: set the jump pose facing the target, wait 0.5 s, play the
         // particles and the sound, jump, switch to StandBlink, and only then call onFinished.
@@ -302,7 +307,7 @@ public class CatController : MonoBehaviour
     /// </summary>
     private float MoveTo(CharacterMovementPosition node)
     {
-        var movementSequence = DOTween.Sequence();
+        var movementSequence = _movementSequence = DOTween.Sequence();
         
         var currentPosition = container.transform.position;
         var endPosition = node.transform.position;

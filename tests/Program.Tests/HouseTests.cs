@@ -248,6 +248,19 @@ public class HouseTests
         Run(2.1f);
         Assert.False(scene.prankGuy.itemsContainer.activeSelf);
 
+        while (Animation(cat) == "walk") EngineHost.Frame();
+        var from = cat.transform.position;
+        while (Animation(cat) != "walk" || cat.transform.position == from) { from = cat.transform.position; EngineHost.Frame(); }
+        cat.jumpToPosition = Build<CharacterMovementPosition>("Basket", b => b.transform.position = from + Vector3.up);
+        cat.Rescue(() => {}); // the jump ends where it aims, the walk stopped
+        Run(3f);
+        Assert.True(cat.jumpToPosition.transform.position == cat.transform.position);
+        void Hidden(CatController.IdleState idle) { cat.gameObject.SetActive(false); cat.SetIdleState(idle); cat.GetComponent<SkeletonAnimation>().state.ClearTracks(); cat.gameObject.SetActive(true); }
+        Hidden(CatController.IdleState.Normal);
+        cat.SetIdleState(CatController.IdleState.Move);
+        Hidden(CatController.IdleState.Normal); // asked while hidden, the idle starts when shown
+        Assert.NotNull(Animation(cat));
+
         EngineHost.PressKey(KeyCode.Escape);
         Run(1f);
         Assert.True(Loaded(SceneNames.Home) && !Loaded(SceneNames.House));
