@@ -55,7 +55,7 @@ public class CatController : MonoBehaviour
 
     /// <summary>
     /// The idle coroutines poll this on every loop and stop once it no longer matches their own
-    /// state; Rescue and IdleState.None end a running loop this way.
+    /// state; Rescue ends a running loop this way.
     /// </summary>
     private State _state;
     /// <summary>
@@ -115,8 +115,8 @@ public class CatController : MonoBehaviour
     /// <param name="newState">The new state.</param>
     private void ActivateIdleState(IdleState newState)
     {
-        // Every case other than None starts a fresh coroutine loop, while None only changes _state
-        // so that a running loop exits after its current wait.
+        // A running loop stops here; every case other than None starts a fresh coroutine loop.
+        StopAllCoroutines();
         switch (newState)
         {
             case IdleState.None:
