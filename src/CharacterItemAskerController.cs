@@ -65,6 +65,7 @@ public class CharacterItemAskerController : ItemAskerController
         // From SearchStarted, AskAnimation has already resumed idle.
         if (_state == State.AskForItem || _state == State.GetAttention)
         {
+            StopAllCoroutines();
             idleCharacterController.ResumeIdleAnimation();
         }
         _state = State.Inactive;
