@@ -29,6 +29,7 @@ public class GhostItemAskerController : ItemAskerController
         var hoverAmount = 2f;
         var initialPosition = characterContainer.transform.localPosition;
         initialPosition.y = -0.5f * hoverAmount;
+        characterContainer.transform.localPosition = initialPosition;
 
         _hoverSequence = DOTween.Sequence();
         _hoverSequence.Append(characterContainer.transform.DOLocalMoveY(0.5f * hoverAmount, 3f).SetEase(Ease.InOutSine));
@@ -55,6 +56,7 @@ public class GhostItemAskerController : ItemAskerController
             var duration = Random.Range(1f, 3f);
             
             var rand = !forceMove ? Random.Range(0, 6) : 5;
+            forceMove = false;
             switch (rand)
             {
                 case 0:
@@ -122,6 +124,11 @@ public class GhostItemAskerController : ItemAskerController
             StopAllCoroutines();
             askForItemContainer.gameObject.SetActive(false);
             Singleton.Get<AudioService>().StopLoop(AudioId.StaffAskForItem);
+        }
+
+        if (_state == State.AskForItem || _state == State.GetAttention)
+        {
+            StartIdle();
         }
 
         _state = State.Inactive;
