@@ -50,6 +50,7 @@ public class HiddenObjectMediator : EventMediator
         view.onLocationTouched -= OnLocationTouched;
         
         dispatcher.RemoveListener(EventId.HOUSE_STATE_UPDATED, OnHouseStateUpdated);
+        dispatcher.RemoveListener(EventId.UI_POPUP_STATUS_CHANGED, OnPopupStatusChanged);
     }
 
     protected virtual void InitializeGame()

@@ -75,6 +75,8 @@ public class HouseMediator : EventMediator
 
         dispatcher.RemoveListener( EventId.HOUSE_START_ALARM, HandleStartAlarm );
 
+        dispatcher.RemoveListener( EventId.UI_POPUP_STATUS_CHANGED, OnPopupStatusChanged );
+
         view.onStart -= OnStart;
         view.onAlertTimerFinished -= OnAlertTimerFinished;
         view.onPickUpPhone -= OnPickUpPhone;
