@@ -28,20 +28,20 @@ public class LiftingRampDecoration : MonoBehaviour
 
     private void Up()
     {
-        Singleton.Get<AudioService>().PlayLoop(AudioId.TruckLifting);
+        Singleton.Get<AudioService>().PlayLoop(audioMove);
         transform.DOLocalMoveY(TOP_POSITION, 1).SetEase(Ease.OutSine)
             .OnComplete(() => {
-                Singleton.Get<AudioService>().StopLoop(AudioId.TruckLifting);
+                Singleton.Get<AudioService>().StopLoop(audioMove);
             });
         IsBroken();
     }
     
     private void Down()
     {
-        Singleton.Get<AudioService>().PlayLoop(AudioId.TruckLifting);
+        Singleton.Get<AudioService>().PlayLoop(audioMove);
         transform.DOLocalMoveY(0, 1).SetEase(Ease.OutSine)
             .OnComplete(() => {
-                Singleton.Get<AudioService>().StopLoop(AudioId.TruckLifting);
+                Singleton.Get<AudioService>().StopLoop(audioMove);
             });
         IsBroken();
     }
@@ -58,7 +58,7 @@ public class LiftingRampDecoration : MonoBehaviour
 
     private void Break()
     {
-        Singleton.Get<AudioService>().PlayEffect(AudioId.Break);
+        Singleton.Get<AudioService>().PlayEffect(audioBreak);
         transform. Rotate(Vector3.forward, 4);
     }
 }
