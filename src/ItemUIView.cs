@@ -11,6 +11,7 @@ public class ItemUIView : View
 	public Image image;
 	
 	private HiddenObjectItem _currentItem;
+	private Tween _popUpTween;
 
 	protected override void Awake()
 	{
@@ -24,6 +25,7 @@ public class ItemUIView : View
 			Destroy(_currentItem.gameObject);
 		}
 		
+		_popUpTween.Kill();
 		content.transform.localScale = Vector3.zero;
 		content.SetActive(false);
 	}
@@ -37,7 +39,7 @@ public class ItemUIView : View
 		
 		content.SetActive(true);
 		
-		content.transform.DOScale(Vector3.one, ITEM_POP_UP_DURATION).SetEase(Ease.OutBack).SetDelay(3);
+		_popUpTween = content.transform.DOScale(Vector3.one, ITEM_POP_UP_DURATION).SetEase(Ease.OutBack).SetDelay(3);
 	}
 	
 	public void ClaimCurrentItem()
