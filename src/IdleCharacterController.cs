@@ -167,6 +167,7 @@ public class IdleCharacterController : MonoBehaviour
     {
         var otherPositions = positions.FindAll(obj => Mathf.Abs((obj.transform.position - characterContainer.transform.position).magnitude) > 1.0f);
         if (otherPositions.Count == 0) {
+            Invoke("PlayNextIdleState", 0.1f);
             return;
         }
 
