@@ -77,6 +77,11 @@ public class HouseTests
         Run(1.1f);
         Assert.Equal("100", Shown("livingroom"));
         Assert.Empty(House.roomsToUnveil);
+
+        var started = Screens.Heard(EventId.HO_SEARCH_STARTED); // rooms set up again still start one search a tap
+        UnityEngine.Object.FindObjectOfType<HiddenObjectView>().SetUpRooms(Config.rooms);
+        Tap(scene.rooms[Hidden.currentItem.roomId].asker);
+        Assert.Single(started);
         AssertNoErrors();
     }
 
@@ -232,6 +237,11 @@ public class HouseTests
         var cat = scene.cats.cats.Single(c => c.gameObject.activeSelf);
         Assert.Equal("cat-ginger", cat.GetComponent<SkeletonAnimation>().skeleton.Skin.Name);
 
+        var prankSpine = scene.prankGuy.skeletonAnimation; // a uniform's parts stay out of the shared base skin
+        prankSpine.skeleton.data.FindSkin("uniform1").Attachments[new Spine.Skin.AttachmentKeyTuple(0, "coat")] = new Spine.Attachment();
+        foreach (var uniform in new[] { CharacterUniformId.Uniform1, CharacterUniformId.Uniform2 }) scene.prankGuy.SetSkin(new CharacterSkinData { uniform = uniform });
+        Assert.Empty(prankSpine.skeleton.Skin.Attachments);
+
         Run(12.1f);
         Assert.True(scene.prankGuy.container.activeSelf);
         Tap(scene.prankGuy.container);
@@ -244,6 +254,19 @@ public class HouseTests
         Assert.Equal("shocked", Animation(collider.spineController));
         Run(2.1f);
         Assert.False(scene.prankGuy.itemsContainer.activeSelf);
+
+        while (Animation(cat) == "walk") EngineHost.Frame();
+        var from = cat.transform.position;
+        while (Animation(cat) != "walk" || cat.transform.position == from) { from = cat.transform.position; EngineHost.Frame(); }
+        cat.jumpToPosition = Build<CharacterMovementPosition>("Basket", b => b.transform.position = from + Vector3.up);
+        cat.Rescue(() => {}); // the jump ends where it aims, the walk stopped
+        Run(3f);
+        Assert.True(cat.jumpToPosition.transform.position == cat.transform.position);
+        void Hidden(CatController.IdleState idle) { cat.gameObject.SetActive(false); cat.SetIdleState(idle); cat.GetComponent<SkeletonAnimation>().state.ClearTracks(); cat.gameObject.SetActive(true); }
+        Hidden(CatController.IdleState.Normal);
+        cat.SetIdleState(CatController.IdleState.Move);
+        Hidden(CatController.IdleState.Normal); // asked while hidden, the idle starts when shown
+        Assert.NotNull(Animation(cat));
 
         EngineHost.PressKey(KeyCode.Escape);
         Run(1f);
@@ -398,6 +421,13 @@ public class HouseTests
         InState(State.AlertAnsweringPhone);
         Run(0.1f);
         Assert.Equal(0, scene.rooms[Hidden.currentItem.roomId].asker.itemContainer.transform.childCount);
+
+        var ghost = Build<GhostItemAskerController>("Ghost", g => { Screens.Fill(g); g.movementNodes = new[] { g.gameObject.AddComponent<CharacterMovementPosition>() }; });
+        ghost.AskForItem(((GameObject)UnityEngine.Object.Instantiate(Resources.Load(HiddenObjectItem.GetResourcePath("wrench")))).GetComponent<HiddenObjectItem>());
+        ghost.OnClick();
+        Assert.True(Screens.Playing(AudioId.StaffAskForItem));
+        ghost.Clear(); // cleared while it asks, as the phone is answered
+        Assert.False(Screens.Playing(AudioId.StaffAskForItem));
         AssertNoErrors();
     }
 
