@@ -49,6 +49,7 @@ public class FinishedMissionMediator : EventMediator
         {
             _acceptingInput = false;
             StopAllCoroutines();
+            audioService.StopLoop(AudioId.KidsCheer);
 
             uiState.continueAction = () =>
             {

@@ -21,6 +21,5 @@ public class FinishedMissionView : View
     public void OnContinue()
     {
         onContinue();
-        Singleton.Get<AudioService>().StopLoop(AudioId.KidsCheer);
     }
 }

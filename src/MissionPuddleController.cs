@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Collections.Generic;
 using DorteTro.Shared.Pool;
 using UnityEngine;
 
@@ -8,9 +9,14 @@ public class MissionPuddleController : MonoBehaviour
     public PrefabInstancePool pool;
     public AudioId sound = AudioId.TruckPuddleWet;
 
+    private readonly List<GameObject> _splashes = new List<GameObject>();
+
     private void OnDisable()
     {
         StopAllCoroutines();
+        foreach (GameObject instance in _splashes)
+            pool.Return(instance);
+        _splashes.Clear();
     }
 
     private void OnTriggerEnter2D(Collider2D other)
@@ -41,9 +47,11 @@ public class MissionPuddleController : MonoBehaviour
         instance.transform.localScale = Vector3.one;
         instance.transform.localPosition = Vector3.zero;
         instance.SetActive(true);
+        _splashes.Add(instance);
 
         yield return new WaitForSeconds(1.5f);
 
+        _splashes.Remove(instance);
         instance.SetActive(false);
         pool.Return(instance);
     }
