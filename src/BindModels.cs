@@ -12,11 +12,11 @@ public class BindModels : EventCommand
         UserState userState = Singleton.Get<UserState>();
         injectionBinder.Bind<UserState>().ToValue(userState);
 
-        UIState uIState = new UIState();
+        UIState uiState = new UIState();
 
-        uIState.onPopupStatusChanged += () => dispatcher.Dispatch(EventId.UI_POPUP_STATUS_CHANGED);
+        uiState.onPopupStatusChanged += () => dispatcher.Dispatch(EventId.UI_POPUP_STATUS_CHANGED);
 
-        injectionBinder.Bind<UIState>().ToValue(uIState);
+        injectionBinder.Bind<UIState>().ToValue(uiState);
 
         injectionBinder.Bind<Purchase>().ToSingleton();
         injectionBinder.Bind<Localization>().ToSingleton();
