@@ -16,10 +16,10 @@ public class CollectCurrentItem : EventCommand
         string collectionId = hiddenObjects.currentItem.roomId;
         userState.AddItemToCollection(hiddenObjects.currentItem.id, collectionId);
         var collection = userState.collections.Find(obj => obj.id == collectionId);
-        var collectionIds = configuration.hiddenObject.collections[collectionId];
+        var collectionItemIds = configuration.hiddenObject.collections[collectionId];
         bool collectionFinished = true;
 
-        foreach (string itemId in collectionIds)
+        foreach (string itemId in collectionItemIds)
         {
             if (!collection.collectedItems.Contains(itemId))
             {
