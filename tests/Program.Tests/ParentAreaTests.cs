@@ -1,4 +1,4 @@
-/* The parent area and rate-us screens (UIScreenMediator state machine) and the parental gate (issue 6, job 6). */
+/* The parent area and rate-us screens (UIScreenMediator state machine) and the parental gate. */
 using System;
 using System.Collections.Generic;
 using System.Linq;

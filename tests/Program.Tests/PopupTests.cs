@@ -1,5 +1,5 @@
 /* The collections popup, the finished-mission screen, the item display and house buttons, the debug view and the
-   fake buy button (issue 6, jobs 7-10). */
+   fake buy button. */
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
