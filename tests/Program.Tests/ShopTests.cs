@@ -36,13 +36,12 @@ public class ShopTests
             v.error = new GameObject("Error"); v.tweenInAnimations = new DOTweenAnimation[0]; v.parentGate = g;
         });
         TestGame.InScene("04_Home");
-        var home = TestGame.Build<HomeView>("Home", h =>
+        return TestGame.Build<HomeView>("Home", h =>
         {
             h.tutorialLockedItems = new GameObject[0];
             h.characters = new GameObject("Characters").AddComponent<UniformAwareView>();
             h.characters.items = new UniformAwareView.Item[0];
         });
-        return home;
     }
 
     static HouseView BuildHouse()
