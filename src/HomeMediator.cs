@@ -132,11 +132,11 @@ public class HomeMediator : global::strange.extensions.mediation.impl.EventMedia
 		{
 			audioService.PlayEffect(AudioId.UIButtonClickedStandard);
 			_acceptingInput = false;
-			bool flag = !userState.HasProgressMarker("tuth0f");
+			bool needsTutorial = !userState.HasProgressMarker("tuth0f");
 			// Without the marker the tutorial house is chosen and the extra rooms from any earlier
 			// start are left as they were.
-			string targetScene = (!flag) ? "05_House" : "Tutorial_House";
-			if (!flag)
+			string targetScene = (!needsTutorial) ? "05_House" : "Tutorial_House";
+			if (!needsTutorial)
 			{
 				SetUpAdditionalUnlockedRooms();
 			}
