@@ -76,7 +76,7 @@ public class HomeMediator : global::strange.extensions.mediation.impl.EventMedia
 		view.SetTutorialLockedItems(true);
 		view.SetUniforms(localization.uniformId);
 		audioService.PlayMusic(AudioId.MusicHouse01);
-		uiState.AddBackButtonAction("home", view.LeaveApplication);
+		uiState.AddBackButtonAction(BACK_BUTTON_ACTION_ID, view.LeaveApplication);
 		showPrompt(true);
 	}
 
@@ -87,7 +87,7 @@ public class HomeMediator : global::strange.extensions.mediation.impl.EventMedia
 		view.onStart -= OnStart;
 		view.onSettings -= OnSettings;
 		audioService.StopLoop(AudioId.FireBurningStart);
-		uiState.RemoveBackButtonAction("home");
+		uiState.RemoveBackButtonAction(BACK_BUTTON_ACTION_ID);
 		showPrompt(false);
 	}
 
