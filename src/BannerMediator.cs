@@ -117,11 +117,11 @@ public class BannerMediator : EventMediator
 
     void TrackClickedCrossLinking(AppId appId)
     {
-        var anime_value = "ClickedCrossLinking";
+        var eventName = "ClickedCrossLinking";
         var dict = new Dictionary<string, object>();
         dict.Add("appIdStr", appId.ToString());
         dict.Add("appId", (int)appId);
-        Answers.LogCustom(anime_value, dict);
+        Answers.LogCustom(eventName, dict);
     }
 
     void HandleOpenStoreForAppId(AppId appId)
