@@ -34,11 +34,11 @@ public class CharacterSetupMediator : EventMediator
 		{
 			string skinId = rooms[view.roomId].characterSkin;
 
-            var huds = userState.collections.FindAll(obj => obj.id == view.roomId);
+            var collections = userState.collections.FindAll(obj => obj.id == view.roomId);
             var helmetId = CharacterHelmetId.Default;
-            if (huds.Count == 1)
+            if (collections.Count == 1)
             {
-                helmetId = huds[0].GetHelmetId();
+                helmetId = collections[0].GetHelmetId();
             }
             
 			view.SetSkin(new CharacterSkinData() { character = skinId, uniform = localization.uniformId, helmet = helmetId});
