@@ -7,7 +7,7 @@ using UnityEngine.SceneManagement;
 public class FoxIntroView : View
 {
     public GameObject dummyText;
-    AsyncOperation gameIntroLoading;
+    AsyncOperation homeLoading;
     public FoxIntroView()
     {
 
@@ -16,8 +16,8 @@ public class FoxIntroView : View
     protected override void Start()
     {
         base.Start();
-        gameIntroLoading = SceneManager.LoadSceneAsync("04_Home", LoadSceneMode.Additive);
-        gameIntroLoading.allowSceneActivation = false;
+        homeLoading = SceneManager.LoadSceneAsync("04_Home", LoadSceneMode.Additive);
+        homeLoading.allowSceneActivation = false;
         dummyText.SetActive(false);
 
 
@@ -39,7 +39,7 @@ public class FoxIntroView : View
 
     private void LoadHome()
     {
-        gameIntroLoading.allowSceneActivation = true;
+        homeLoading.allowSceneActivation = true;
         // Start and skip may both get here: only one check may unload the scene.
         StopAllCoroutines();
         StartCoroutine(CheckProgress());
@@ -47,7 +47,7 @@ public class FoxIntroView : View
 
     IEnumerator CheckProgress()
     {
-        while (gameIntroLoading.progress < .98f)
+        while (homeLoading.progress < .98f)
         {
             yield return new WaitForEndOfFrame();
         }
