@@ -283,8 +283,7 @@ public class CollectionsPopupView : View
             // SetToSetupPose and Apply make the new attachments show at once.
             staffGuy.Initialize(true);
 
-            Spine.Skeleton skeletonData = staffGuy.Skeleton;
-            Spine.Skeleton skeleton = skeletonData;
+            Spine.Skeleton skeleton = staffGuy.Skeleton;
             CharacterSkinData data = new CharacterSkinData
             {
                 character = staffSkin,
@@ -294,8 +293,8 @@ public class CollectionsPopupView : View
 
             SpineSkineUtils.SetStaffSkin(skeleton, data);
 
-            skeletonData.SetToSetupPose();
-            staffGuy.AnimationState.Apply(skeletonData);
+            skeleton.SetToSetupPose();
+            staffGuy.AnimationState.Apply(skeleton);
         }
     }
 
