@@ -79,10 +79,10 @@ public class CollectionsPopupView : View
 
     /// <summary>
     /// Holds the ids of unlocked rooms that have a collection, in the enumeration order of the
-    /// collections dictionary. _currentRoomId indexes into it.
+    /// collections dictionary. _currentRoomIndex indexes into it.
     /// </summary>
     private List<string> _rooms = new List<string>();
-    private int _currentRoomId;
+    private int _currentRoomIndex;
 
     public void Init()
     {
@@ -106,19 +106,19 @@ public class CollectionsPopupView : View
         ClearItems();
 
         // Show resets the index on every opening, so paging from an earlier opening is not kept.
-        _currentRoomId = 0;
+        _currentRoomIndex = 0;
 
         if (highlightItem)
         {
             // Opens on the room of the current hidden object and passes its id so that InitContent
             // can highlight it and check for completion.
-            _currentRoomId = _rooms.IndexOf(hiddenObjects.currentItem.roomId);
+            _currentRoomIndex = _rooms.IndexOf(hiddenObjects.currentItem.roomId);
             InitContent(hiddenObjects.currentItem.id);
         }
         else
         {
             // Without a highlight, the popup opens on the first room.
-            _currentRoomId = 0;
+            _currentRoomIndex = 0;
             InitContent();
         }
     }
@@ -128,18 +128,18 @@ public class CollectionsPopupView : View
     public void OnArrowLeft()
     {
         Singleton.Get<AudioService>().PlayEffect(AudioId.UIButtonClickedStandard);
-        _currentRoomId -= 1;
+        _currentRoomIndex -= 1;
         // Wraps backwards. With 4 rooms, stepping left from index 0 gives -1, which becomes 3.
-        _currentRoomId = _currentRoomId != -1 ? _currentRoomId : _rooms.Count - 1;
+        _currentRoomIndex = _currentRoomIndex != -1 ? _currentRoomIndex : _rooms.Count - 1;
         AnimateAndUpdate(false);
     }
 
     public void OnArrowRight()
     {
         Singleton.Get<AudioService>().PlayEffect(AudioId.UIButtonClickedStandard);
-        _currentRoomId += 1;
+        _currentRoomIndex += 1;
         // Wraps forwards. With 4 rooms, index 3 plus 1 is 4, and 4 % 4 gives 0.
-        _currentRoomId %= _rooms.Count;
+        _currentRoomIndex %= _rooms.Count;
         AnimateAndUpdate(true);
     }
 
@@ -197,7 +197,7 @@ public class CollectionsPopupView : View
 
     private void InitContent(string highlightItem = "")
     {
-        string roomId = _rooms[_currentRoomId];
+        string roomId = _rooms[_currentRoomIndex];
 
         SetupCharacterSkin(roomId);
         ShowIdleAnimation();
@@ -383,7 +383,7 @@ public class CollectionsPopupView : View
         // The grid is rebuilt with every item shown as collected, whatever the user state says.
         ClearItems();
 
-        string roomId = _rooms[_currentRoomId];
+        string roomId = _rooms[_currentRoomIndex];
         int badgeState = userState.GetCollectionUpgradeLevel(roomId);
 
         GameObject targetBadgeImage = null;
