@@ -55,8 +55,6 @@ public class ItemUIView : View
 		go.SetActive(false);
 		go.transform.SetParent(transform.parent);
 
-		HiddenObjectItem objectItem = go.GetComponent<HiddenObjectItem>();
-
-		return objectItem;
+		return go.GetComponent<HiddenObjectItem>();
 	}
 }
