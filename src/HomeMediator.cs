@@ -76,7 +76,7 @@ public class HomeMediator : global::strange.extensions.mediation.impl.EventMedia
 		view.SetTutorialLockedItems(true);
 		view.SetUniforms(localization.uniformId);
 		audioService.PlayMusic(AudioId.MusicHouse01);
-		uiState.AddBackButtonAction("home", view.LeaveApplication);
+		uiState.AddBackButtonAction(BACK_BUTTON_ACTION_ID, view.LeaveApplication);
 		showPrompt(true);
 	}
 
@@ -87,7 +87,7 @@ public class HomeMediator : global::strange.extensions.mediation.impl.EventMedia
 		view.onStart -= OnStart;
 		view.onSettings -= OnSettings;
 		audioService.StopLoop(AudioId.FireBurningStart);
-		uiState.RemoveBackButtonAction("home");
+		uiState.RemoveBackButtonAction(BACK_BUTTON_ACTION_ID);
 		showPrompt(false);
 	}
 
@@ -132,11 +132,11 @@ public class HomeMediator : global::strange.extensions.mediation.impl.EventMedia
 		{
 			audioService.PlayEffect(AudioId.UIButtonClickedStandard);
 			_acceptingInput = false;
-			bool flag = !userState.HasProgressMarker("tuth0f");
+			bool needsTutorial = !userState.HasProgressMarker("tuth0f");
 			// Without the marker the tutorial house is chosen and the extra rooms from any earlier
 			// start are left as they were.
-			string targetScene = (!flag) ? "05_House" : "Tutorial_House";
-			if (!flag)
+			string targetScene = (!needsTutorial) ? "05_House" : "Tutorial_House";
+			if (!needsTutorial)
 			{
 				SetUpAdditionalUnlockedRooms();
 			}
