@@ -23,41 +23,41 @@ public class AlertBoatCharacterController : AlertVehicleCharacterController
 		Sequence sequence = DOTween.Sequence();
 		// Start of the final run. It becomes the pole end when the jump path is used, so the last
 		// leg's duration is measured from where the character actually is.
-		Vector3 position = characterContainer.transform.position;
+		Vector3 runStart = characterContainer.transform.position;
 		if (jumpOffPosition != null)
 		{
-			Vector3 position2 = jumpOffPosition.transform.position;
+			Vector3 jumpOffPoint = jumpOffPosition.transform.position;
 			CharacterSpineController characterSpineController = spineCharacterController;
 			Vector3 position3 = characterContainer.transform.position;
-			characterSpineController.SetState(CharacterSpineController.State.Run, AnimationUtils.GetDirection(position3.x, position2.x));
-			sequence.Append(characterContainer.transform.DOMove(position2, AnimationUtils.GetDuration(characterContainer.transform.position.x, position2.x, RUNNING_SPEED, 0.2f)).SetEase(Ease.Linear));
+			characterSpineController.SetState(CharacterSpineController.State.Run, AnimationUtils.GetDirection(position3.x, jumpOffPoint.x));
+			sequence.Append(characterContainer.transform.DOMove(jumpOffPoint, AnimationUtils.GetDuration(characterContainer.transform.position.x, jumpOffPoint.x, RUNNING_SPEED, 0.2f)).SetEase(Ease.Linear));
 			Vector3 endPos = jumpToPosition.transform.position;
 			sequence.AppendCallback(delegate
 			{
-				spineCharacterController.SetState(CharacterSpineController.State.Jump, AnimationUtils.GetDirection(position2.x, endPos.x));
+				spineCharacterController.SetState(CharacterSpineController.State.Jump, AnimationUtils.GetDirection(jumpOffPoint.x, endPos.x));
 			});
 			// A single jump of height 5, lasting twice the run time for the same horizontal
 			// distance.
-			sequence.Append(characterContainer.transform.DOJump(endPos, 5f, 1, AnimationUtils.GetDuration(position2.x, endPos.x, RUNNING_SPEED, 0.2f) * 2f).SetEase(Ease.Linear));
-			Vector3 position4 = poleEndPosition.transform.position;
-			position = position4;
+			sequence.Append(characterContainer.transform.DOJump(endPos, 5f, 1, AnimationUtils.GetDuration(jumpOffPoint.x, endPos.x, RUNNING_SPEED, 0.2f) * 2f).SetEase(Ease.Linear));
+			Vector3 poleEndPoint = poleEndPosition.transform.position;
+			runStart = poleEndPoint;
 			sequence.AppendCallback(delegate
 			{
-				spineCharacterController.SetState(CharacterSpineController.State.Slide, AnimationUtils.GetDirection(position2.x, endPos.x));
+				spineCharacterController.SetState(CharacterSpineController.State.Slide, AnimationUtils.GetDirection(jumpOffPoint.x, endPos.x));
 			});
 			sequence.AppendCallback(delegate
 			{
 				Singleton.Get<AudioService>().PlayEffect(AudioId.StaffSlidesDown);
 			});
 			// The slide's duration is based on the y distance rather than x.
-			sequence.Append(characterContainer.transform.DOMove(position4, AnimationUtils.GetDuration(endPos.y, position4.y, RUNNING_SPEED, 0.2f)).SetEase(Ease.Linear));
+			sequence.Append(characterContainer.transform.DOMove(poleEndPoint, AnimationUtils.GetDuration(endPos.y, poleEndPoint.y, RUNNING_SPEED, 0.2f)).SetEase(Ease.Linear));
 		}
 		sequence.AppendCallback(delegate
 		{
 			spineCharacterController.SetState(CharacterSpineController.State.Run, CharacterSpineController.Direction.Right);
 		});
-		Vector3 position5 = enterBoatPosition.transform.position;
-		sequence.Append(characterContainer.transform.DOMove(position5, AnimationUtils.GetDuration(position.x, position5.x, RUNNING_SPEED, 0.2f)).SetEase(Ease.Linear));
+		Vector3 boatEntryPoint = enterBoatPosition.transform.position;
+		sequence.Append(characterContainer.transform.DOMove(boatEntryPoint, AnimationUtils.GetDuration(runStart.x, boatEntryPoint.x, RUNNING_SPEED, 0.2f)).SetEase(Ease.Linear));
 		sequence.AppendCallback(delegate
 		{
 			// With shouldEnter false, the character stays visible and the boat is not told, but

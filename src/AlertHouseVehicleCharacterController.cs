@@ -17,10 +17,10 @@ public class AlertHouseVehicleCharacterController : AlertVehicleCharacterControl
 	public override void MoveToVehicle(Action onFinished, bool shouldEnter = true)
 	{
 		Sequence sequence = DOTween.Sequence();
-		Vector3 position = characterContainer.transform.position;
-		Vector3 position2 = enterVehiclePosition.transform.position;
-		spineCharacterController.SetState(CharacterSpineController.State.Run, AnimationUtils.GetDirection(position.x, position2.x));
-		sequence.Append(characterContainer.transform.DOMove(position2, AnimationUtils.GetDuration(position.x, position2.x, RUNNING_SPEED, 0.2f)).SetEase(Ease.Linear));
+		Vector3 startPosition = characterContainer.transform.position;
+		Vector3 endPosition = enterVehiclePosition.transform.position;
+		spineCharacterController.SetState(CharacterSpineController.State.Run, AnimationUtils.GetDirection(startPosition.x, endPosition.x));
+		sequence.Append(characterContainer.transform.DOMove(endPosition, AnimationUtils.GetDuration(startPosition.x, endPosition.x, RUNNING_SPEED, 0.2f)).SetEase(Ease.Linear));
 		sequence.AppendCallback(delegate
 		{
 			// With shouldEnter false, the character stays visible and the vehicle is not told, but
