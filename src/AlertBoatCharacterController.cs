@@ -27,9 +27,7 @@ public class AlertBoatCharacterController : AlertVehicleCharacterController
 		if (jumpOffPosition != null)
 		{
 			Vector3 jumpOffPoint = jumpOffPosition.transform.position;
-			CharacterSpineController characterSpineController = spineCharacterController;
-			Vector3 position3 = characterContainer.transform.position;
-			characterSpineController.SetState(CharacterSpineController.State.Run, AnimationUtils.GetDirection(position3.x, jumpOffPoint.x));
+			spineCharacterController.SetState(CharacterSpineController.State.Run, AnimationUtils.GetDirection(characterContainer.transform.position.x, jumpOffPoint.x));
 			sequence.Append(characterContainer.transform.DOMove(jumpOffPoint, AnimationUtils.GetDuration(characterContainer.transform.position.x, jumpOffPoint.x, RUNNING_SPEED, 0.2f)).SetEase(Ease.Linear));
 			Vector3 endPos = jumpToPosition.transform.position;
 			sequence.AppendCallback(delegate
