@@ -88,8 +88,8 @@ public class AlertCharacterController : MonoBehaviour
 	{
 		// Duration comes from the horizontal distance at RUNNING_SPEED, and the panic animation
 		// faces the direction of travel.
-		float value2 = AnimationUtils.GetDuration(characterContainer.transform.position.x, endPosition.x, RUNNING_SPEED, 0.2f);
-		_currentTween = characterContainer.transform.DOMove(endPosition, value2).SetEase(Ease.Linear).OnComplete(delegate
+		float duration = AnimationUtils.GetDuration(characterContainer.transform.position.x, endPosition.x, RUNNING_SPEED, 0.2f);
+		_currentTween = characterContainer.transform.DOMove(endPosition, duration).SetEase(Ease.Linear).OnComplete(delegate
 		{
 			_currentTween = null;
 			ContinueRunning();
