@@ -59,9 +59,9 @@ public class HiddenObjectView : View
     {
         ResetLocations();
         
-        foreach (var tr in locations)
+        foreach (var location in locations)
         {
-            tr.onLocationTouched -= OnLocationTouched;
+            location.onLocationTouched -= OnLocationTouched;
         }
         
         locations.Clear();
@@ -69,9 +69,9 @@ public class HiddenObjectView : View
     
     public void ResetLocations()
     {
-        foreach (var tr in locations)
+        foreach (var location in locations)
         {
-            tr.Reset();
+            location.Reset();
         }
     }
 
@@ -97,8 +97,8 @@ public class HiddenObjectView : View
 
     private static HiddenObjectItem CreateItem(string itemId)
     {
-        var tr = Resources.Load(HiddenObjectItem.GetResourcePath(itemId));
-        var itemGo = Instantiate(tr) as GameObject;
+        var prefab = Resources.Load(HiddenObjectItem.GetResourcePath(itemId));
+        var itemGo = Instantiate(prefab) as GameObject;
         var itemComponent = itemGo.GetComponent<HiddenObjectItem>();
 
         return itemComponent;
