@@ -99,9 +99,7 @@ public class HiddenObjectView : View
     {
         var prefab = Resources.Load(HiddenObjectItem.GetResourcePath(itemId));
         var itemGo = Instantiate(prefab) as GameObject;
-        var itemComponent = itemGo.GetComponent<HiddenObjectItem>();
-
-        return itemComponent;
+        return itemGo.GetComponent<HiddenObjectItem>();
     }
 
     public void AskForItem(string itemId, string roomId)
