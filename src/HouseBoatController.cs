@@ -34,8 +34,8 @@ public class HouseBoatController : HouseVehicleController
 			return;
 		}
 		
-		Vector3 vector = boatContainer.transform.localPosition;
-		_characterEnterTween = container.transform.DOLocalMoveY(vector.y - 0.2f, 0.1f).SetEase(Ease.InOutCubic).SetLoops(2, LoopType.Yoyo).OnComplete(() => {
+		Vector3 boatPosition = boatContainer.transform.localPosition;
+		_characterEnterTween = container.transform.DOLocalMoveY(boatPosition.y - 0.2f, 0.1f).SetEase(Ease.InOutCubic).SetLoops(2, LoopType.Yoyo).OnComplete(() => {
 			_characterEnterTween = null;
 		});
 	}
