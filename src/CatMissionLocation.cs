@@ -129,9 +129,9 @@ public class CatMissionLocation : MissionLocation
     public override MissionLocationData ToData()
     {
         // Base data plus the cat skin, stored under the catSkin option key.
-        var boat = base.ToData();
-        boat.options[OPTIONS_CAT_SKIN] = catSkin;
+        var data = base.ToData();
+        data.options[OPTIONS_CAT_SKIN] = catSkin;
 
-        return boat;
+        return data;
     }
 }
