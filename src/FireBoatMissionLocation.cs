@@ -130,15 +130,15 @@ public class FireBoatMissionLocation : MissionLocation
 			}
 		}
 		
-		LocationFireView fire1 = _activeFires[closestFireIndex];
+		LocationFireView closestFire = _activeFires[closestFireIndex];
 
-		float newProgress = fire1.progress + diff * _activeFires.Count;
+		float newProgress = closestFire.progress + diff * _activeFires.Count;
 
-		fire1.SetProgress(newProgress);
+		closestFire.SetProgress(newProgress);
 
 		if (newProgress >= 1)
 		{
-			fire1.Extinguish();
+			closestFire.Extinguish();
 		}
 		
 		_lastProgress = progress;
