@@ -103,8 +103,8 @@ public class MissionHeliController : UnityEngine.MonoBehaviour
 
     public void MoveToMissionPosition()
     {
-        float num = this._currentSpeed / this.speedFast;
-        float duration = num * num * 1f;
+        float ratio = this._currentSpeed / this.speedFast;
+        float duration = ratio * ratio * 1f;
         this._state = MissionHeliController.State.MovingToMissionPosition;
         this.spine.SetState(HeliSpineController.State.Fly);
         this.TweenRotation(0f, duration);
@@ -219,10 +219,10 @@ public class MissionHeliController : UnityEngine.MonoBehaviour
         {
             UnityEngine.Vector3 position = this.container.transform.position;
             position.x += UnityEngine.Time.deltaTime * this._currentSpeed;
-            float num = this.touchFollower.position.y;
-            num = Math.Max(num, this.movementLimitBottom.y);
-            num = Math.Min(num, this.movementLimitTop.y);
-            position.y += UnityEngine.Time.deltaTime * 1f * (num - position.y);
+            float targetY = this.touchFollower.position.y;
+            targetY = Math.Max(targetY, this.movementLimitBottom.y);
+            targetY = Math.Min(targetY, this.movementLimitTop.y);
+            position.y += UnityEngine.Time.deltaTime * 1f * (targetY - position.y);
             this.container.transform.position = position;
         }
     }
