@@ -104,7 +104,7 @@ public class MissionHeliController : UnityEngine.MonoBehaviour
     public void MoveToMissionPosition()
     {
         float ratio = this._currentSpeed / this.speedFast;
-        float duration = ratio * ratio * 1f;
+        float duration = ratio * ratio * STOP_FAST_DURATION;
         this._state = MissionHeliController.State.MovingToMissionPosition;
         this.spine.SetState(HeliSpineController.State.Fly);
         this.TweenRotation(0f, duration);
@@ -148,7 +148,7 @@ public class MissionHeliController : UnityEngine.MonoBehaviour
         this._hoverSequence.Play<DG.Tweening.Sequence>();
         this.TweenRotation(0f, 1.5f);
         this.TweenCameraOffset(this.cameraOffsetSlow);
-        this.TweenSpeed(this.speedSlow, 1.5f, delegate
+        this.TweenSpeed(this.speedSlow, CHANGE_SPEED_DURATION, delegate
         {
         });
         Singleton.Get<AudioService>().StopLoop(AudioId.HelicopterAccelerate);
@@ -160,7 +160,7 @@ public class MissionHeliController : UnityEngine.MonoBehaviour
         this._isMoving = true;
         this.TweenRotation(10f, 1.5f);
         this.TweenCameraOffset(this.cameraOffsetFast);
-        this.TweenSpeed(this.speedFast, 1.5f, delegate
+        this.TweenSpeed(this.speedFast, CHANGE_SPEED_DURATION, delegate
         {
         });
         Singleton.Get<AudioService>().PlayLoop(AudioId.HelicopterAccelerate);
@@ -195,7 +195,7 @@ public class MissionHeliController : UnityEngine.MonoBehaviour
         this._cameraOffsetTween = DG.Tweening.DOTween.To(() => this.objectFollower.offset.x, delegate(float x)
         {
             this.objectFollower.offset.x = x;
-        }, offset, 2f).SetEase(DG.Tweening.Ease.InOutQuad);
+        }, offset, CHANGE_CAMERA_OFFSET_DURATION).SetEase(DG.Tweening.Ease.InOutQuad);
     }
 
     private void TweenSpeed(float target, float duration, Action onFinished)
@@ -222,7 +222,7 @@ public class MissionHeliController : UnityEngine.MonoBehaviour
             float targetY = this.touchFollower.position.y;
             targetY = Math.Max(targetY, this.movementLimitBottom.y);
             targetY = Math.Min(targetY, this.movementLimitTop.y);
-            position.y += UnityEngine.Time.deltaTime * 1f * (targetY - position.y);
+            position.y += UnityEngine.Time.deltaTime * Y_MOVEMENT_SPEED * (targetY - position.y);
             this.container.transform.position = position;
         }
     }
