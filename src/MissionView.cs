@@ -187,7 +187,7 @@ public class MissionView : View
     {
         this._missionDuration = missionDuration;
         this.mainCamera.GetComponent<ObjectFollower>().x = false;
-        this.MoveCamera(this._selectedLocation.cameraNode, 2f);
+        this.MoveCamera(this._selectedLocation.cameraNode, CAMERA_ZOOM_OUT_DURATION);
         Invoke("OnCameraZoomedOut", 3f);
     }
 
