@@ -92,12 +92,12 @@ public class MissionMediator : EventMediator
         {
             IEnumerable<string> ids = from obj in locations
             select obj.id;
-            IEnumerable<MissionLocationData> enumerable = from obj in this.mission.recentLocations
+            IEnumerable<MissionLocationData> recentOfTheseLocations = from obj in this.mission.recentLocations
             where ids.Contains(obj.id)
             select obj;
-            foreach (MissionLocationData current in enumerable.ToList<MissionLocationData>())
+            foreach (MissionLocationData recentLocation in recentOfTheseLocations.ToList<MissionLocationData>())
             {
-                this.mission.recentLocations.Remove(current);
+                this.mission.recentLocations.Remove(recentLocation);
             }
             list = locations;
         }
@@ -132,15 +132,15 @@ public class MissionMediator : EventMediator
     private void SetUpCharacters()
     {
         List<CharacterSkinData> list = new List<CharacterSkinData>();
-        foreach (RoomData current in this.configuration.hiddenObject.rooms.Values)
+        foreach (RoomData room in this.configuration.hiddenObject.rooms.Values)
         {
-            if (current.unlocked)
+            if (room.unlocked)
             {
-                if (!string.IsNullOrEmpty(current.characterSkin))
+                if (!string.IsNullOrEmpty(room.characterSkin))
                 {
                     list.Add(new CharacterSkinData
                     {
-                        character = current.characterSkin,
+                        character = room.characterSkin,
                         uniform = this.localization.uniformId,
                         region = this.localization.regionId
                     });
@@ -152,12 +152,12 @@ public class MissionMediator : EventMediator
 
     private void InitializeTimer()
     {
-        float num = UnityEngine.Random.Range(this.configuration.mission.missionTravelTimeoutMin, this.configuration.mission.missionTravelTimeoutMax);
+        float duration = UnityEngine.Random.Range(this.configuration.mission.missionTravelTimeoutMin, this.configuration.mission.missionTravelTimeoutMax);
         UnityEngine.Debug.LogFormat("[MissionMediator::InitializeTimer] Starting timer with duration={0}", new object[]
         {
-            num
+            duration
         });
-        this.view.StartTimer(num);
+        this.view.StartTimer(duration);
     }
 
     private void OnLocationReached()
