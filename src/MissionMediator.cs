@@ -112,7 +112,7 @@ public class MissionMediator : EventMediator
         this.mission.lastMissionType = this._selectedLocation.type;
         if (this._selectedLocation.type == MissionTypeId.RescueCat)
         {
-            this.mission.lastRescuedCatSkinId = this._selectedLocation.options["catSkin"];
+            this.mission.lastRescuedCatSkinId = this._selectedLocation.options[CatMissionLocation.OPTIONS_CAT_SKIN];
         }
         this.view.SetLocation(this._selectedLocation);
         UnityEngine.Debug.LogFormat("[MissionMediator::SelectLocation] Selected location id={0}, type={1}", new object[]
