@@ -38,7 +38,7 @@ public class MissionLocation : MonoBehaviour
         }
     }
 
-    public virtual void SetUpCharacterSkins(List<CharacterSkinData> characterSkinIds)
+    public virtual void SetUpCharacterSkins(List<CharacterSkinData> skinData)
     {
     }
 
