@@ -21,19 +21,19 @@ public class MissionPuddleController : MonoBehaviour
 
     private void OnTriggerEnter2D(Collider2D other)
     {
-        var character = other.GetComponent<TruckWheel>();
-        if (character != null)
-            OnCollision(character);
+        var wheel = other.GetComponent<TruckWheel>();
+        if (wheel != null)
+            OnCollision(wheel);
     }
 
     private void OnCollisionEnter2D(Collision2D col)
     {
-        var character = col.gameObject.GetComponent<TruckWheel>();
-        if (character != null)
-            OnCollision(character);
+        var wheel = col.gameObject.GetComponent<TruckWheel>();
+        if (wheel != null)
+            OnCollision(wheel);
     }
 
-    private void OnCollision(TruckWheel character)
+    private void OnCollision(TruckWheel wheel)
     {
         Debug.Log("[MissionPuddleController::OnCollision] Triggering puddle");
         StartCoroutine(ShowSplash());
