@@ -199,8 +199,8 @@ public class TruckController : MonoBehaviour
         fixedRotation.z = rotation;
         fixedLadder.transform.eulerAngles = fixedRotation;
         
-        var movableRotation = movableLadder.transform.localPosition;
-        movableRotation.x = extension;
-        movableLadder.transform.localPosition = movableRotation;
+        var movablePosition = movableLadder.transform.localPosition;
+        movablePosition.x = extension;
+        movableLadder.transform.localPosition = movablePosition;
     }
 }
