@@ -109,7 +109,7 @@ public class CatMissionCharacterController : MonoBehaviour
         for (var i = 0; i < _staff.Count; i++)
         {
             var staff = _staff[i];
-            var fraction = _staff.Count > 1 ? randomNumbers[i] / (float)(_staff.Count - 1f) : 0.5f;
+            var fraction = _staff.Count > 1 ? randomNumbers[i] / (_staff.Count - 1f) : 0.5f;
             var endPosition = Vector3.Lerp(boundLeft.transform.position, boundRight.transform.position, fraction);
 
             staff.RunToTreeAndLure(endPosition, catPosition.transform.position);
