@@ -46,7 +46,7 @@ public class SplineToMeshGenerator : MonoBehaviour {
         var yBottom = controlPoints[0].y;
         var yTop = controlPoints[controlPoints.Count - 1].y;
 
-        var points = new List<Vector3>();
+        var curvePoints = new List<Vector3>();
         for (int i = 0; i < samples; i++) {
             // r runs from 0 to 1 inclusive, for example with 40 samples i = 39 gives r = 1; with
             // one sample the division is 0/0 and r is NaN.
@@ -67,7 +67,7 @@ public class SplineToMeshGenerator : MonoBehaviour {
             // which the UV and triangle code rely on.
             this.points.Add(basePoint);
             this.points.Add(splinePoint);
-            points.Add(splinePoint);
+            curvePoints.Add(splinePoint);
         }
 
         GetComponent<MeshFilter>().mesh = mesh = new Mesh();
@@ -119,7 +119,7 @@ public class SplineToMeshGenerator : MonoBehaviour {
         var collider = GetComponent<EdgeCollider2D>();
         // Only the curve samples, flattened to 2D, form the collider, so physics follows the
         // mesh's top edge.
-        collider.points = points.Select(arg => new Vector2(arg.x, arg.y)).ToArray();
+        collider.points = curvePoints.Select(arg => new Vector2(arg.x, arg.y)).ToArray();
 
         SetColor();
         // Width comes from the anchor extent, not the samples, and is applied only when a
@@ -150,8 +150,8 @@ public class SplineToMeshGenerator : MonoBehaviour {
 
     private void UpdateSubMeshes() {
         if (subMeshes != null) {
-            foreach (var mesh in subMeshes) {
-                mesh.GenerateMesh();
+            foreach (var subMesh in subMeshes) {
+                subMesh.GenerateMesh();
             }
         }
     }
