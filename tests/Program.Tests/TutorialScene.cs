@@ -21,16 +21,16 @@ public class TutorialScene
     public GameObject[] locations = new GameObject[2], staff = new GameObject[2];
     HiddenObjectLocationContainer closet;
 
-    static T B<T>(string name, Transform parent, System.Action<T> setUp = null) where T : Component => TestGame.Build(name, setUp, parent);
+    static T Make<T>(string name, Transform parent, System.Action<T> setUp = null) where T : Component => TestGame.Build(name, setUp, parent);
 
-    internal static GameObject Trigger(Transform parent, UnityAction onTouch) => B<TouchTrigger>("trigger", parent, t => {
+    internal static GameObject Trigger(Transform parent, UnityAction onTouch) => Make<TouchTrigger>("trigger", parent, t => {
         t.onTouchEvent = new UnityEvent();
         t.onTouchReleasedEvent = new UnityEvent();
         t.onTouchEvent.AddListener(onTouch);
         t.gameObject.AddComponent<BoxCollider2D>();
     }).gameObject;
 
-    static CharacterSpineController Figure(string name, Transform parent, Vector3 position) => B<CharacterSpineController>(name, parent, s => {
+    static CharacterSpineController Figure(string name, Transform parent, Vector3 position) => Make<CharacterSpineController>(name, parent, s => {
         s.transform.position = position;
         s.skeletonAnimation = s.gameObject.AddComponent<SkeletonAnimation>();
     });
@@ -50,7 +50,7 @@ public class TutorialScene
         new AlertCharacterController.VehicleCharacterControllerData { vehicle = MissionVehicleId.Truck, controller = go.AddComponent<AlertVehicleCharacterController>() } };
 
     internal static CameraNode Node(string name, float y, float size, bool zoomedOut) =>
-        B<CameraNode>(name, null, n => { n.transform.position = new Vector3(0, y, 0); n.cameraSize = size; n.zoomedOut = zoomedOut; });
+        Make<CameraNode>(name, null, n => { n.transform.position = new Vector3(0, y, 0); n.cameraSize = size; n.zoomedOut = zoomedOut; });
 
     AlertView Room(int i, string id, float y, bool withLocation)
     {
@@ -61,13 +61,13 @@ public class TutorialScene
         var controller = room.AddComponent<HiddenObjectRoomController>();
         var holder = room.transform;
         if (i == 0)
-            holder = (closet = B<HiddenObjectLocationContainer>("closet", holder, c => {
+            holder = (closet = Make<HiddenObjectLocationContainer>("closet", holder, c => {
                 c.closedDecoration = Child("closed", c.transform);
                 c.openDecoration = Child("open", c.transform);
             })).transform;
         if (withLocation)
         {
-            var location = B<HiddenObjectLocation>("location", holder, l => {
+            var location = Make<HiddenObjectLocation>("location", holder, l => {
                 l.size = HiddenObjectSizeId.Large;
                 l.touchTrigger = Trigger(l.transform, l.OnTouched);
             });
@@ -81,7 +81,7 @@ public class TutorialScene
         character.characterContainer = figure.gameObject;
         character.spineCharacterController = figure;
         character.idleCharacterController = idle;
-        character.prankCharacterCollider = B<PrankGuyCharacterCollider>("prank", figure.transform);
+        character.prankCharacterCollider = Make<PrankGuyCharacterCollider>("prank", figure.transform);
         character.vehicleController = ToTruck(figure.gameObject);
         character.runningPositions = new[] { room };
         character.touchTrigger = staff[i] = Trigger(figure.transform, character.OnTouched);
@@ -97,7 +97,7 @@ public class TutorialScene
         }
 
         var alert = room.AddComponent<AlertView>();
-        alert.alertLight = B<AlertLight>("light", room.transform);
+        alert.alertLight = Make<AlertLight>("light", room.transform);
         alert.characterController = character;
         room.SetActive(true);
         return alert;
@@ -122,18 +122,18 @@ public class TutorialScene
 
         TestGame.InScene("Tutorial_House");
         var s = new TutorialScene();
-        s.camera = B<Camera>("HouseCamera", null, c => c.tag = "MainCamera");
+        s.camera = Make<Camera>("HouseCamera", null, c => c.tag = "MainCamera");
         var start = Node("start", 0, 10, true);
         var overview = Node("overview", 4, 10, true);
         s.first = Node("workshop", 0, 3, false);
         s.second = Node("controlroom", 6, 3, false);
-        var cameraController = B<CameraControllerHouseView>("CameraController", null, c => {
+        var cameraController = Make<CameraControllerHouseView>("CameraController", null, c => {
             c.startNode = start; c.alertNode = overview; });
-        B<SwipeControllerHouse>("Swipe", null, c => c.cameraController = cameraController);
+        Make<SwipeControllerHouse>("Swipe", null, c => c.cameraController = cameraController);
         var alerts = new[] { s.Room(0, "workshop", 0, true), s.Room(1, "controlroom", 6, secondLocation) };
         s.zoomHint = Hint("zoom hint");
-        B<TutorialZoomOutButtonView>("ZoomOutButton", null, v => v.hintContainer = s.zoomHint);
-        var zoomOut = B<TouchableCameraNode>("ZoomOutNode", null, t => { t.cameraController = cameraController; t.cameraNode = overview; });
+        Make<TutorialZoomOutButtonView>("ZoomOutButton", null, v => v.hintContainer = s.zoomHint);
+        var zoomOut = Make<TouchableCameraNode>("ZoomOutNode", null, t => { t.cameraController = cameraController; t.cameraNode = overview; });
         s.zoomOut = Trigger(zoomOut.transform, zoomOut.OnTouched);
 
         var bossFigure = Figure("boss", null, new Vector3(-2, 0, 0));
@@ -142,8 +142,8 @@ public class TutorialScene
         boss.spineCharacterController = bossFigure;
         boss.skeletonAnimation = bossFigure.skeletonAnimation;
         boss.vehicleController = ToTruck(bossFigure.gameObject);
-        boss.followTruckPosition = B<CharacterMovementPosition>("follow", null);
-        var truck = B<HouseTruckController>("truck", null, t => {
+        boss.followTruckPosition = Make<CharacterMovementPosition>("follow", null);
+        var truck = Make<HouseTruckController>("truck", null, t => {
             t.truckContainer = t.gameObject;
             t.offScreenPosition = Child("offscreen", null);
             t.offScreenPosition.transform.position = new Vector3(30, 0, 0);
@@ -157,9 +157,9 @@ public class TutorialScene
         driver.characterContainer = driverFigure.gameObject;
         driver.spineCharacterController = driverFigure;
         driver.idleCharacterController = Idle(driverFigure);
-        driver.enterVehiclePosition = B<CharacterMovementPosition>("door", truck.transform);
+        driver.enterVehiclePosition = Make<CharacterMovementPosition>("door", truck.transform);
 
-        s.house = B<TutorialHouseView>("House", null, h => {
+        s.house = Make<TutorialHouseView>("House", null, h => {
             h.boss = boss;
             h.vehicles = new List<HouseView.VehicleDriverData> { new HouseView.VehicleDriverData {
                 id = MissionVehicleId.Truck, vehicle = truck, driver = driver, zoomOutNode = overview, zoomInNode = s.first } };
@@ -173,12 +173,12 @@ public class TutorialScene
             h.alertHintContainer = Hint("alert hint");
         });
         s.phone = Trigger(bossFigure.transform, s.house.OnPickUpPhone);
-        s.search = B<TutorialHiddenObjectView>("HiddenObjects", null, v => {
+        s.search = Make<TutorialHiddenObjectView>("HiddenObjects", null, v => {
             v.askerContainer = alerts[0].characterController.gameObject;
             v.hintContainer = Hint("find hint");
             v.tappingHint = Hint("tap hint");
             v.swipingHint = Hint("swipe hint");
-            B<TutorialFingerSwipeView>("finger", v.swipingHint.transform, f => f.trail = f.gameObject.AddComponent<TrailRenderer>());
+            Make<TutorialFingerSwipeView>("finger", v.swipingHint.transform, f => f.trail = f.gameObject.AddComponent<TrailRenderer>());
             v.cameraController = cameraController;
         });
         return s;
