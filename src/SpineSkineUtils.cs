@@ -21,8 +21,7 @@ public static class SpineSkineUtils
         Skin helmetSkin;
 
         backgroundSkin = skeletonAnimation.skeleton.data.FindSkin(GetBossSkin(data.region));
-        baseSkin = new Skin(backgroundSkin.Name);
-        MergeSkins(backgroundSkin, baseSkin);
+        baseSkin = CopySkin(backgroundSkin);
 
         // uniform
         commonSkin = skeletonAnimation.skeleton.data.FindSkin(GetUniformId(data.uniform));
@@ -58,8 +57,7 @@ public static class SpineSkineUtils
         Skin genderSkin;
 
         backgroundSkin = skeletonAnimation.skeleton.data.FindSkin(GetBossSkin(data.region));
-        baseSkin = new Skin(backgroundSkin.Name);
-        MergeSkins(backgroundSkin, baseSkin);
+        baseSkin = CopySkin(backgroundSkin);
 
         // uniform
         commonSkin = skeletonAnimation.skeleton.data.FindSkin(GetUniformId(data.uniform));
@@ -93,8 +91,7 @@ public static class SpineSkineUtils
         Skin helmetSkin;
 
         // base
-        baseSkin = new Skin(data.character);
-        MergeSkins(skeleton.data.FindSkin(data.character), baseSkin);
+        baseSkin = CopySkin(skeleton.data.FindSkin(data.character));
 
         // uniform
         commonSkin = skeleton.data.FindSkin(GetUniformId(data.uniform));
@@ -121,8 +118,7 @@ public static class SpineSkineUtils
         Skin genderSkin;
 
         // base
-        baseSkin = new Skin(baseSkinId);
-        MergeSkins(skeletonAnimation.skeleton.data.FindSkin(baseSkinId), baseSkin);
+        baseSkin = CopySkin(skeletonAnimation.skeleton.data.FindSkin(baseSkinId));
 
         // uniform
         commonSkin = skeletonAnimation.skeleton.data.FindSkin(GetUniformId(data.uniform));
@@ -143,8 +139,7 @@ public static class SpineSkineUtils
 
         // backgroundSkin
         backgroundSkin = skeletonAnimation.skeleton.data.FindSkin(GetBossSkin(data.region));
-        baseSkin = new Skin(backgroundSkin.Name);
-        MergeSkins(backgroundSkin, baseSkin);
+        baseSkin = CopySkin(backgroundSkin);
 
         // uniform
         commonSkin = skeletonAnimation.skeleton.data.FindSkin(GetUniformId(data.uniform));
@@ -153,8 +148,15 @@ public static class SpineSkineUtils
         skeletonAnimation.skeleton.SetSkin(baseSkin);
     }
 
-    // Each setter merges into a new skin: the skins found in the data are shared by every skeleton
-    // of that data, so they stay as they are.
+    // Each setter merges into a copy of its base skin: the skins found in the data are shared by
+    // every skeleton of that data, so they stay as they are.
+    private static Skin CopySkin(Skin skin)
+    {
+        Skin copy = new Skin(skin.Name);
+        MergeSkins(skin, copy);
+        return copy;
+    }
+
     private static void MergeSkins(Skin skin, Skin merged)
     {
         foreach (KeyValuePair<Skin.AttachmentKeyTuple, Attachment> entry in skin.Attachments)
