@@ -117,8 +117,7 @@ public class CollectionsPopupView : View
         }
         else
         {
-            // Without a highlight, the popup opens on the first room.
-            _currentRoomIndex = 0;
+            // Without a highlight, the popup opens on the first room, as reset above.
             InitContent();
         }
     }
