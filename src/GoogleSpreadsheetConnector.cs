@@ -88,14 +88,15 @@ public class GoogleSpreadsheetConnector
 
         // GetData runs synchronously on this thread, so the getters can read the result fields
         // right after Connect returns. When the request throws (a timeout, an HTTP error, a lost
-        // network), the flag is cleared here as well, so that later fetches still run.
+        // network), the flag is cleared here, so that later fetches still run.
         try
         {
             GetData();
         }
-        finally
+        catch
         {
             updating = false;
+            throw;
         }
         
     }
